@@ -1,0 +1,10 @@
+namespace MeldeVex.FDP.Driver {
+  /// <summary>
+  /// When a measurement plan ends.
+  /// </summary>
+  public enum StopModeEnum { 
+    Never,
+    Full,
+    Time
+  }
+}
