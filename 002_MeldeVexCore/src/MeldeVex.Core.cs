@@ -153,7 +153,7 @@ namespace MeldeVex.Core
         {
             get
             {
-                return _Start - _End;
+                return _End - _Start;
             }
         }
         /// <summary>
@@ -277,9 +277,9 @@ namespace MeldeVex.Core
                     int status = 0;
                     int s = statusString.IndexOf(LoggerFault.ToUpper());
                     string s1 = statusString.Substring(s + LoggerFault.Length, statusString.Length - s - LoggerFault.Length);
-                    char[] separator = { ' ', '"' };
-                    string[] parts = statusString.Substring(17).Split(separator);
-                    // Words are split on spaces and double quotes and compared in upper case.
+                    char[] separator = { ' ', '"', ',' };
+                    string[] parts = s1.Split(separator);
+                    // Words are split on spaces, commas and double quotes and compared in upper case.
                     // Unknown words are skipped, and matches are ORed in, so a repeated word is
                     // harmless; both words of "Power Weak" set the same power bit.
                     foreach (string p in parts)

@@ -830,7 +830,6 @@ namespace MeldeVex.Core.Forms
                              "|JPEG (*.jpg)|*.jpg" +
                              "|EMF (*.emf)|*.emf" +
                              "|PNG (*.png)|*.png" +
-                             "|SVG (*.svg)|*.svg" +
                              "|GIF (*.gif)|*.gif" +
                              "|TIFF (*.tif)|*.tif";
             // FilterIndex is 1-based, so 2 preselects JPEG.
@@ -911,17 +910,16 @@ namespace MeldeVex.Core.Forms
 
             Bitmap printBitmap = CreatePrintBitmap(bitmap, header);
 
-            // The bitmap is queued before the dialog is shown, so it stays queued even if printing
-            // is cancelled.
-            CommonUI.PrintImagePages.Enqueue(printBitmap);
-
             PrintDocument docToPrint = new PrintDocument();
             docToPrint.PrintPage += new PrintPageEventHandler(CommonUI.printDocument_PrintPage);
             PrintDialog dlg = new PrintDialog();
             dlg.Document = docToPrint;
             DialogResult res = dlg.ShowDialog();
             if (res == DialogResult.OK)
+            {
+                CommonUI.PrintImagePages.Enqueue(printBitmap);
                 docToPrint.Print();
+            }
 
             _SaveOngoing = false;
         }

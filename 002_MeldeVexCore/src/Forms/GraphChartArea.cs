@@ -12,7 +12,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Windows.Forms.DataVisualization.Charting;
-using MeldeVex.Core.Forms.Correlations;
 
 namespace MeldeVex.Core.Forms
 {
@@ -318,9 +317,9 @@ namespace MeldeVex.Core.Forms
             if (AxisXUnitText != null)
             {
                 SizeF sz = g.MeasureString(AxisXUnitText, ChartFont);
-                // x is half the right edge of DrawRect minus half the text width: DrawRect at X
-                // 100 with width 600 and text 40 wide gives x = 330.
-                float x = (p.DrawRect.X + p.DrawRect.Width) / 2 - sz.Width / 2;
+                // The text is centred under DrawRect: X 100 with width 600 and text 40 wide gives
+                // x = 380.
+                float x = p.DrawRect.X + p.DrawRect.Width / 2 - sz.Width / 2;
                 g.DrawString(AxisXUnitText, AxisX.LabelStyle.Font, System.Drawing.Brushes.Black, new PointF(x, p.DrawRect.Y + p.DrawRect.Height - sz.Height));
             }
 

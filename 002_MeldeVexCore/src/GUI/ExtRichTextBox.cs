@@ -56,9 +56,8 @@ namespace MeldeVex.Core.GUI
         /// <param name="style">Style such as bold, italic, blue, or green</param>
         public void AddFormattedText(string text, string style)
         {
-            // Text without a newline is kept whole. Otherwise only complete lines are kept, each
-            // ending in \par, and anything after the last newline is dropped: "a\nb" gives "a\par
-            // ".
+            // Text without a newline is kept whole. Otherwise each line but the last ends in
+            // \par: "a\nb" gives "a\par b".
             var plainText = text.Contains('\n') ? "" : text;
             var rtf = _RTF;
 
@@ -68,6 +67,8 @@ namespace MeldeVex.Core.GUI
             {
                 plainText = plainText + lines[i] + @"\par ";
             }
+            if (text.Contains('\n'))
+                plainText = plainText + lines[i];
 
             bool needsConvert = true;
             while (needsConvert)
@@ -78,7 +79,7 @@ namespace MeldeVex.Core.GUI
                     if (plainText[j] > 255)
                     {
                         string str = plainText.Substring(0, j);
-                        str = str + @"\u" + (int)plainText[j];
+                        str = str + @"\u" + (int)plainText[j] + " ";
                         str = str + plainText.Substring(j + 1);
                         plainText = str;
                         needsConvert = true;
@@ -134,12 +135,9 @@ namespace MeldeVex.Core.GUI
         {
             if (!string.IsNullOrEmpty(_RTF))
             {
-                // A leading space is added unless the text starts with a control word, so the
-                // first word is not read as part of the header.
-                var space = _RTF[0] == '\\' ? "" : " ";
                 // Colour table entry 1 is blue (0,0,255) and entry 2 is green (0,128,0). These
                 // match the Blue (\cf1) and Green (\cf2) flags. Entry 0 is the default colour.
-                Rtf = @"{\rtf1\ansicpg1252\uc0{\colortbl ;\red0\green0\blue255;\red0\green128\blue0;}" + space + _RTF + "}";
+                Rtf = @"{\rtf1\ansicpg1252\uc0{\colortbl ;\red0\green0\blue255;\red0\green128\blue0;}" + _RTF + "}";
                 _FormattedRTF = _RTF;
                 // After commit, new calls to AddFormattedText start an empty document, and the
                 // control shows only what was committed.

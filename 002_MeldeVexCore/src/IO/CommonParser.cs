@@ -175,10 +175,9 @@ namespace MeldeVex.Core.IO
             try
             {
                 DateTime test;
-                // Only these three layouts are accepted; the last uses the 12-hour "hh", so a time
-                // such as 13:00 in that layout fails and yields MaxValue.
-                string[] formats = { "dd-MM-yyyy HH:mm", "dd-MM-yy HH:mm", "yy/MM/dd hh:mm" };
-                if (DateTime.TryParseExact(s, formats, null, DateTimeStyles.None, out test))
+                // Only these three layouts are accepted.
+                string[] formats = { "dd-MM-yyyy HH:mm", "dd-MM-yy HH:mm", "yy/MM/dd HH:mm" };
+                if (DateTime.TryParseExact(s, formats, CultureInfo.InvariantCulture, DateTimeStyles.None, out test))
                     return (test);
                 else
                     return (DateTime.MaxValue);

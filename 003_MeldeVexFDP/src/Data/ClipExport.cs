@@ -6,7 +6,7 @@ using System.Text;
 using System.Threading;
 
 using MeldeVex.FDP.Properties;
-using MeldeVex.FDP.FileSupport;
+using static MeldeVex.FDP.Data.FileSupport;
 using MeldeVex.Core.Data;
 namespace MeldeVex.FDP.Data {
   /// <summary>

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO.Ports;
 using System.Collections.Generic;
-using System.Windows.Forms;
 
 using Microsoft.Win32;
 
@@ -84,9 +83,9 @@ namespace MeldeVex.FDP.Driver
         public Boolean IsScanningPorts { get { return (_HandlerState == HandlerStateEnum.ScanningPorts); } }
         public Boolean IsPlotting { get { return (_FDPState == StateEnum.Plotting); } }
         /// <summary>
-        /// Any device state other than Idle or Plotting counts as measuring.
+        /// Any device state other than Stopped or Plotting counts as measuring.
         /// </summary>
-        public Boolean IsMeasuring { get { return ((_FDPState != StateEnum.Idle) && (_FDPState != StateEnum.Plotting)); } }
+        public Boolean IsMeasuring { get { return ((_FDPState != StateEnum.Stopped) && (_FDPState != StateEnum.Plotting)); } }
         /// <summary>
         /// Throws if Settings has not been assigned.
         /// </summary>

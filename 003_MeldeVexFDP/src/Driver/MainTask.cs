@@ -3,7 +3,6 @@
 using System;
 using System.IO.Ports;
 
-using MeldeVex.Core.Log;
 using MeldeVex.Core.Threading;
 
 using MeldeVex.FDP.Driver.Command;
@@ -645,7 +644,7 @@ namespace MeldeVex.FDP.Driver
                 
                 // Each data reply queues the next waiter, with the 2000 ms timeout, so data keeps
                 // streaming.
-                SendCommand(null, new ResponsePlotData(false,StatusTimeout )); // Wait for new data
+                SendCommand((TransmitMessage)null, new ResponsePlotData(false,StatusTimeout )); // Wait for new data
                 OnResponse(new RequestStatus(StateEnum.Plotting));
             }
 
@@ -886,7 +885,7 @@ namespace MeldeVex.FDP.Driver
                 _Port.ReadTimeout = StatusTimeout;
 
                 // A flush clears any bytes received during the speed change.
-                SendCommand(null, new ResponseFlush());
+                SendCommand((TransmitMessage)null, new ResponseFlush());
             }
         }
 
@@ -901,7 +900,7 @@ namespace MeldeVex.FDP.Driver
             // flushed.
             Sleep(1000);
 
-            SendCommand(null, new ResponseFlush());
+            SendCommand((TransmitMessage)null, new ResponseFlush());
         }
 
         /// <summary>
@@ -945,7 +944,7 @@ namespace MeldeVex.FDP.Driver
             else if (command is None)
             {
                 // Wait for more data response
-                SendCommand(null, new ResponseUpload());
+                SendCommand((TransmitMessage)null, new ResponseUpload());
             }
 
             if (command == null)
@@ -953,7 +952,7 @@ namespace MeldeVex.FDP.Driver
                 // After a 500 ms pause, the flush closes the upload; its arrival returns the
                 // request.
                 Sleep(500);
-                SendCommand(null, new ResponseFlush());
+                SendCommand((TransmitMessage)null, new ResponseFlush());
             }
         }
 

@@ -1,208 +1,142 @@
 using System;
-
-using MeldeVex.FDP.Data;
+using System.IO.Ports;
 using MeldeVex.FDP.Driver.Command;
+using System.Threading;
+using MeldeVex.Core;
+using MeldeVex.Core.Forms;
 
-namespace MeldeVex.FDP.Driver
-{
-    /// <summary>
-    /// Reads the logger's identity, memory, battery and settings with one command per value, in a
-    /// fixed order.
-    /// </summary>
-    public sealed class RequestConnect : RequestMessage
-    {
-        /// <summary>
-        /// The port argument is not stored; the connect goes to the port opened on the command
-        /// side.
-        /// </summary>
-        public RequestConnect(String port)
-            : this()
-        {
-        }
+namespace MeldeVex.FDP.Driver {
+  /// <summary>
+  /// Runs the connect sequence one command at a time: set baud, echo off, then read info, serial
+  /// number, configuration, plan, battery, calibration date and name.
+  /// </summary>
+  public sealed class RequestConnect : RequestMessage {
+    private BaseCommand _Command;
+    private int _Step;
+    private string _PortName;
 
-        public RequestConnect ( )
-        {
-            UploadFirmware = false;
-        }
-
-        AvailableMemory _AvailableMemory;
-        String _Batteri;
-        SerialNumber _SerialNumber;
-        UInt16 _UnreadSets;
-        UInt16 _MeasurementSets;
-        String _Calibration;
-        String _MeasurementInterval;
-        String _Duration;
-        String _Pause;
-        String _StartMode;
-        String _StartTime;
-        String _StopMode;
-        String _StopTime;
-        String _SampleRate;
-        String _Channel1InputRange;
-        String _LocationName;
-        String _LocationDescription;
-
-        /// <summary>
-        /// Throws if the memory reply never arrived, because _AvailableMemory is then null.
-        /// </summary>
-        public UInt32 AvailableMemory { get { return _AvailableMemory.Value; } }
-        /// <summary>
-        /// Parses using the current culture; a null or malformed voltage string throws.
-        /// </summary>
-        public Single Batteri { get { return Single.Parse(_Batteri); } }
-        public String SerialNumber { get { return _SerialNumber.ToString((SerialFormatEnum)Enum.Parse(typeof(SerialFormatEnum), "D08")); } }
-        public UInt16 UnreadSets { get { return _UnreadSets;} }
-        public UInt16 MeasurementSets { get { return _MeasurementSets; } }
-        public String Calibration { get { return _Calibration; } }
-        public String MeasurementInterval { get { return _MeasurementInterval; } }
-        public String Duration { get { return _Duration; } }
-        public String Pause { get { return _Pause; } }
-        public String StartMode { get { return _StartMode; } }
-        public String StartTime { get { return _StartTime; } }
-        public String StopMode { get { return _StopMode; } }
-        public String StopTime { get { return _StopTime; } }
-        public String SampleRate { get { return _SampleRate; } }
-        public String Channel1InputRange { get { return _Channel1InputRange; } }
-        public String LocationName { get { return _LocationName; } }
-        public String LocationDescription { get { return _LocationDescription; } }
-
-
-        BaseCommand _Command;
-
-        public override BaseCommand NextCommand
-        {
-            get
-            {
-                // Each step runs only if the one before reported no error; on an error the same
-                // command is returned again.
-                if (_Command == null)
-                    _Command = new GetPartNumberCatalogNumberSerialNumber();
-                else if ((_Command is GetPartNumberCatalogNumberSerialNumber) && (_Command.Error == false))
-                    _Command = new GetAvailableMemory();
-                else if ((_Command is GetAvailableMemory) && (_Command.Error == false))
-                    _Command = new GetUnreadSets();
-                else if ((_Command is GetUnreadSets) && (_Command.Error == false))
-                    _Command = new GetMeasurementCatalogNumber();
-                else if ((_Command is GetMeasurementCatalogNumber) && (_Command.Error == false))
-                    _Command = new GetBatteryStatus(); 
-                else if ((_Command is GetBatteryStatus) && (_Command.Error == false))
-                    _Command = new GetCalibrationDate();
-                else if ((_Command is GetCalibrationDate) && (_Command.Error == false))
-                    _Command = new GetMeasurementInterval();
-                else if ((_Command is GetMeasurementInterval) && (_Command.Error == false))
-                    _Command = new GetDuration();
-                else if ((_Command is GetDuration) && (_Command.Error == false))
-                    _Command = new GetPause();
-                else if ((_Command is GetPause) && (_Command.Error == false))
-                    _Command = new GetStartMode();
-                else if ((_Command is GetStartMode) && (_Command.Error == false))
-                    _Command = new GetStartTime();
-                else if ((_Command is GetStartTime) && (_Command.Error == false))
-                    _Command = new GetStopTime();
-                else if ((_Command is GetStopTime) && (_Command.Error == false))
-                    _Command = new GetStopMode();
-                else if ((_Command is GetStopMode) && (_Command.Error == false))
-                    _Command = new GetSampleRate();
-                else if ((_Command is GetSampleRate) && (_Command.Error == false))
-                    _Command = new GetChannel1InputRange();
-                else if ((_Command is GetChannel1InputRange) && (_Command.Error == false))
-                    _Command = new SetReadConnectionDone();
-                else if ((_Command is SetReadConnectionDone) && (_Command.Error == false))
-                    _Command = new GetLocationName();
-                else if ((_Command is GetLocationName) && (_Command.Error == false))
-                    _Command = new GetLocationDescription();
-                return _Command;
-            }
-        }
-
-        public override ResponseMessage ResponseMessage
-        {
-            set
-            {
-                // Clearing the command on timeout means a following non-completed response would
-                // dereference null.
-                if (value.Timeout)
-                {
-                    _Command = null;
-                    CommunicationError = true;
-                }
-                if ( !value.Completed )
-                {
-                    _Command.Response = value.Response;
-
-                    // Values are copied out after each response, so a failed step leaves its field
-                    // at its default.
-                    if ((object) _Command is GetPartNumberCatalogNumberSerialNumber)
-                    {
-                        _SerialNumber = (_Command as GetPartNumberCatalogNumberSerialNumber).SerialNumber.Clone();
-                    }
-                    else if ((object)_Command is GetAvailableMemory)
-                    {
-                        _AvailableMemory = (_Command as GetAvailableMemory).AvailableMemory.Clone();
-                    }
-                    else if ((object)_Command is GetUnreadSets)
-                    {
-                        _UnreadSets = (_Command as GetUnreadSets).UnreadSets;
-                    }
-                    else if ((object)_Command is GetMeasurementCatalogNumber)
-                    {
-                        _MeasurementSets = (_Command as GetMeasurementCatalogNumber).Records;
-                    }
-                    else if ((object)_Command is GetBatteryStatus)
-                    {
-                        _Batteri = (_Command as GetBatteryStatus).Voltage;
-                    }
-                    else if ((object)_Command is GetCalibrationDate)
-                    {
-                        _Calibration = (_Command as GetCalibrationDate).Calibration;
-                    }
-                    else if ((object)_Command is GetMeasurementInterval)
-                    {
-                        _MeasurementInterval = (_Command as GetMeasurementInterval).MeasurementInterval;
-                    }
-                    else if ((object)_Command is GetDuration)
-                    {
-                        _Duration = (_Command as GetDuration).IntervalTime;
-                    }
-                    else if ((object)_Command is GetPause)
-                    {
-                        _Pause = (_Command as GetPause).Pause;
-                    }
-                    else if ((object)_Command is GetStartTime)
-                    {
-                        _StartTime = (_Command as GetStartTime).StartTime;
-                    }
-                    else if ((object)_Command is GetStartMode)
-                    {
-                        _StartMode = (_Command as GetStartMode).StartMode;
-                    }
-                    else if ((object)_Command is GetStopMode)
-                    {
-                        _StopMode = (_Command as GetStopMode).StopMode;
-                    }
-                    else if ((object)_Command is GetStopTime)
-                    {
-                        _StopTime = (_Command as GetStopTime).StopTime;
-                    }
-                    else if ((object)_Command is GetSampleRate)
-                    {
-                        _SampleRate = (_Command as GetSampleRate).SampleRate;
-                    }
-                    else if ((object)_Command is GetChannel1InputRange)
-                    {
-                        _Channel1InputRange = (_Command as GetChannel1InputRange).Channel1InputRange;
-                    }
-                    else if ((object)_Command is GetLocationName)
-                    {
-                        _LocationName = (_Command as GetLocationName).LocationName;
-                    }
-                    else if ((object)_Command is GetLocationDescription)
-                    {
-                        _LocationDescription = (_Command as GetLocationDescription).LocationDescription;
-                    }
-                }
-            }
-        }
+    public RequestConnect(string portname)
+      : base() {
+      _PortName = portname;
+      _Command = new SetBaud115200();
     }
+
+    public BaseCommand Command { get { return _Command; } }
+    public string PortName { get { return _PortName; } }
+
+    public override BaseCommand NextCommand {
+      get {
+        return _Command;
+      }
+    }
+
+    public float SampleRate { get; set; }
+    public float Channel1InputRange { get; set; }
+    public string LocationName { get; set; }
+    public string LocationDescription { get; set; }
+
+    // Sampling variables
+    public MeasurementIntervalEnum MeasurementInterval { get; set; }
+    public int Duration { get; set; }
+    public int Pause { get; set; }
+    public DateTime StartTime { get; set; }
+    public StartModeEnum StartMode { get; set; }
+    public StopModeEnum StopMode { get; set; }
+    public DateTime StopTime { get; set; }
+    public string SerialNumber { get; set; }
+
+    public int MeasurementSets { get; set; }
+    public int UnreadSets { get; set; }
+    public string AvailableMemory { get; set; }
+    public float Batteri { get; set; }
+    public string Calibration { get; set; }
+
+
+    /// <summary>
+    /// A timeout or command error ends the sequence by clearing the next command.
+    /// </summary>
+    public override ResponseMessage ResponseMessage {
+      set {
+        if (value.Timeout) {
+          Error = true;
+          CommunicationError = true;
+          _Command = null;
+          return;
+        }
+
+        // The response must be applied before the command's result properties are copied below.
+        _Command.Response = value.Response;
+        if (_Command.Error)
+          Error = true;
+
+        if (Error) {
+          _Command = null;
+          return;
+        }
+        if (_Command is GetMeasuemenrInfo) {
+          var getMeasurementInfo = _Command as GetMeasuemenrInfo;
+          MeasurementSets = getMeasurementInfo.MeasurementSets;
+          UnreadSets = getMeasurementInfo.UnreadSets;
+          AvailableMemory = getMeasurementInfo.AvailableMemory;
+        } else if (_Command is GetSerialNumber) {
+          var getSN = _Command as GetSerialNumber;
+          SerialNumber = getSN.SerialNumber;
+        } else if (_Command is GetBatteri)
+          Batteri = (_Command as GetBatteri).Vbatt;
+        else if (_Command is GetCalibrationDate)
+          Calibration = (_Command as GetCalibrationDate).CalibrationDate;
+        else if (_Command is GetMeasurementPlan) {
+          var getMp = _Command as GetMeasurementPlan;
+          MeasurementInterval = getMp.MeasurementInterval;
+          Duration = getMp.Duration;
+          Pause = getMp.Pause;
+          StartTime = getMp.StartTime;
+          StartMode = getMp.StartMode;
+          StopTime = getMp.StopTime;
+          StopMode = getMp.StopMode;
+        } else if (_Command is GetName) {
+          LocationName = (_Command as GetName).LocationName;
+          LocationDescription = (_Command as GetName).LocationDescription;
+        } else if (_Command is GetConfiguration) {
+          SampleRate = (_Command as GetConfiguration).SampleRate;
+          Channel1InputRange = (_Command as GetConfiguration).Channel1InputRange;
+        }
+
+        // NEW COMMAND
+        if (_Command is SetBaud115200) {
+          _Step++;
+          _Command = new EchoOff();
+        } else if (_Command is EchoOff) {
+          _Step++;
+          _Command = new GetMeasuemenrInfo();
+        } else if (_Command is GetMeasuemenrInfo) {
+          _Step++;
+          _Command = new GetSerialNumber();
+        } else if (_Command is GetSerialNumber) {
+          _Step++;
+          _Command = new GetConfiguration();
+        } else if (_Command is GetConfiguration) {
+          _Step++;
+          _Command = new GetMeasurementPlan();
+        } else if (_Command is GetMeasurementPlan) {
+          _Step++;
+          _Command = new GetBatteri();
+        } else if (_Command is GetBatteri) {
+          _Step++;
+          _Command = new GetCalibrationDate();
+        } else if (_Command is GetCalibrationDate) {
+          _Step++;
+          _Command = new GetName();
+        } else
+          _Command = null;
+      }
+    }
+
+    public override Progress Progress {
+      get {
+        // _Step can reach 8, so progress here can pass 100 percent of the given 6 steps.
+        return new ProgressConnect(_Step, 6, "");
+      }
+    }
+  }
 }

@@ -1,113 +1,109 @@
 using System;
 using System.Collections.Generic;
-
+using System.IO.Ports;
 using MeldeVex.FDP.Driver.Command;
 using MeldeVex.FDP.Data;
 
 namespace MeldeVex.FDP.Driver
 {
-    /// <summary>
-    /// Probes each listed port with Connect and fills in its Settings; returning null ends the
-    /// scan.
-    /// </summary>
-    public class RequestPortScan : RequestMessage
-    {
-        public RequestPortScan( List<PortInfo> ports )
-        {
-            CurrentDetectIndex = 0;
-            // With an empty list PortInfos stays null, so NextCommand would throw; Handler never
-            // queues a scan for an empty list.
-            if ( ports.Count > 0 )
-                PortInfos = ports;
-            
-        }
-        
-        List<PortInfo> PortInfos;
-        BaseCommand    _Command;
+	/// <summary>
+	/// Walks the port list; on each port it runs DeviceDetect, EchoOff, then GetVersionDate, and
+	/// stops on the first timeout.
+	/// </summary>
+	public sealed class RequestPortScan : RequestMessage
+	{
+		private BaseCommand _Command;
 
-        private PortInfo SelectedPortInfo { get { return PortInfos[CurrentDetectIndex]; } }
-        public Int32 CurrentDetectIndex { get; set; }
+		/// <summary>
+		/// Starts at -1 so the first NextPortInfo selects index 0.
+		/// </summary>
+		private int _Index = -1;
 
-        public override BaseCommand NextCommand
-        {
-            get
-            {
-                if (_Command == null)
-                    _Command = new Connect(SelectedPortInfo.Port);
-                else if ((_Command is Connect) && (_Command.Error == false))
-                {
-                    // Settings for the finished port are flagged after the index moves on, hence
-                    // the index minus one.
-                    CurrentDetectIndex++;
-                    if (CurrentDetectIndex < PortInfos.Count)
-                        _Command = new Connect(SelectedPortInfo.Port);
-                    PortInfos[CurrentDetectIndex - 1].Settings.Connected = true;
-                }
-                else if ((_Command is Connect) && (_Command.Error == true))
-                {
-                    if ((_Command as Connect).PortRemoved == true)
-                    {
-                        // A removed port is dropped from the list; the index then points at the
-                        // next port, but the old command object is kept.
-                        PortInfos.Remove(PortInfos[CurrentDetectIndex]);
-                    }
-                    else
-                    {
-                       CurrentDetectIndex++;
-                       if (CurrentDetectIndex < PortInfos.Count)
-                           _Command = new Connect(SelectedPortInfo.Port);
-                    }
-                }
-               
-                if (CurrentDetectIndex < PortInfos.Count)
-                {
-                    ProgressPortScan(null);
-                    return (_Command);
-                }
-                else
-                {
-                    return null;
-                }
-            }
-        }
+		private List<PortInfo> _PortList;
 
-        public override ResponseMessage ResponseMessage
-        {
-            set
-            {
-                if (value.Timeout)
-                {
-                    if (_Command is Connect)
-                    {
-                        // On timeout a fresh Connect replaces the old one for the same port.
-                        _Command = new Connect(SelectedPortInfo.Port);
-                    }
-                    CommunicationError = true;
-                }
+		private RequestPortScan()
+		{
+		}
 
-                if (!value.Completed)
-                {
-                    _Command.Response = value.Response;
+		public RequestPortScan(List<PortInfo> portList)
+		{
+			_Command = new DeviceDetect();
+			this._PortList = portList;
+		}
 
-                    if (_Command is Connect)
-                    {
-                        if ((_Command as Connect).PortTimedOut == false)
-                        { 
-                            Connect result = (Connect)_Command;
-                            // Settings must already exist on each PortInfo; this only fills in its
-                            // fields.
-                            FDPProperties properties = PortInfos[CurrentDetectIndex].Settings;
-                            properties.Port = SelectedPortInfo.Port;
-                            properties.Type = result.Type;
-                            properties.Version = result.Version;
-                            properties.Status = Enum.GetName(typeof ( StateEnum ), result.FDPState);
-                        }
-                    }
+		public override ResponseMessage ResponseMessage
+		{
+			set
+			{
+				// On timeout no response is read and the command chain ends, leaving this port
+				// without settings.
+				if (!value.Timeout)
+				{
+					_Command.Response = value.Response;
+				}
 
-                }
-               
-            }
-        }
+				if (value.Timeout)
+				{
+					_Command = null;
+				}
+				else if (_Command is DeviceDetect)
+				{ 
+					_Command = new EchoOff();
+				}
+				else if (_Command is EchoOff)
+				{
+					_Command = new GetVersionDate();
+				}
+				else if (_Command is GetVersionDate)
+				{
+					GetVersionDate vd = _Command as GetVersionDate;
+					// Settings are stored only after all three steps answered.
+					PortInfo.Settings = new FDPProperties("FDP-02", vd.Version, PortInfo.Port);
 
-    }
+					_Command = null;
+				}
+			}
+		}
+
+		public override BaseCommand NextCommand
+		{
+			get { return _Command; }
+		}
+		
+		public PortInfo PortInfo
+		{
+			get
+			{
+				// Past the end returns null, which marks the scan as finished.
+				if (_Index >= _PortList.Count)
+				{
+					return null;
+				}
+				return _PortList[_Index];
+			}
+		}
+
+		public PortInfo NextPortInfo()
+		{
+			_Index++;
+			_Command = new DeviceDetect();
+			return PortInfo;
+		}
+
+		public int Index
+		{
+			get
+			{
+				return _Index;
+			}
+		}
+
+		public int Ports
+		{
+			get
+			{
+				return _PortList.Count;
+			}
+		}
+	}
 }

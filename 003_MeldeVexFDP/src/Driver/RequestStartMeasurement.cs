@@ -1,78 +1,85 @@
 using System;
-
+using MeldeVex.Core.Data;
 using MeldeVex.FDP.Driver.Command;
 
-namespace MeldeVex.FDP.Driver
-{
-    /// <summary>
-    /// Writes the measurement settings and then starts the logger; _ContinueMeasurement selects
-    /// continuing instead of starting fresh.
-    /// </summary>
-    public sealed class RequestStartMeasurement : RequestMessage
-    {
-        String _SampleRate;
-        String _ChannelInputRange;
-        String _MeasurementInterval;
-        String _Duration;
-        String _Pause;
-        String _StartTime;
-        String _StartMode;
-        String _StopMode;
-        String _StopTime;
-        String _LocationName;
-        String _LocationDescription;
-        Boolean _ContinueMeasurement;
+namespace MeldeVex.FDP.Driver {
+  /// <summary>
+  /// Sends clock, configuration, plan and name, then starts measuring, each after the previous
+  /// reply.
+  /// </summary>
+  public sealed class RequestStartMeasurement : RequestMessage {
 
-        public RequestStartMeasurement ( 
-            String sampleRate, String channelInputRange, String measurementInterval, String duration,
-            String pause, String startTime, String startMode, String stopMode, String stopTime,
-            String locationName, String locationDescription, Boolean continueMeasurement)
-        {
-            _SampleRate = sampleRate;
-            _ChannelInputRange = channelInputRange;
-            _MeasurementInterval = measurementInterval;
-            _Duration = duration;
-            _Pause = pause;
-            _StartTime = startTime;
-            _StartMode = startMode;
-            _StopMode = stopMode;
-            _StopTime = stopTime;
-            _LocationName = locationName;
-            _LocationDescription = locationDescription;
-            _ContinueMeasurement = continueMeasurement;
-        }
+    private float _SampleRate;
+    private float _Channel1Rate;
+    private MeasurementIntervalEnum _Interval;
+    private int _Duration;
+    private int _Pause;
+    private DateTime _StartTime;
+    private StartModeEnum _StartMode;
+    private StopModeEnum _StopMode;
+    private DateTime _StopTime;
+    private bool _ContinueMeasurement;
+    private string _LocationName;
+    private string _LocationDescription;
 
-        BaseCommand _Command;
-
-        public override BaseCommand NextCommand
-        {
-            get
-            {
-                if (_Command == null)
-                    _Command = new SetMeasurementInterval ( _MeasurementInterval, _Duration, _Pause,
-                        _StartTime, _StartMode, _StopMode, _StopTime, _LocationName, _LocationDescription, _ContinueMeasurement);
-                else if ( ( (_Command is SetMeasurementInterval ) && ((_Command as SetMeasurementInterval).Finished == false))
-                     || _Command is StartMeasurement && (_Command.Error == false) )
-                    _Command = new StartMeasurement ( _SampleRate, _ChannelInputRange );
-
-                return _Command;
-            }
-        }
-
-        public override ResponseMessage ResponseMessage
-        {
-            set
-            {
-                if ( value.Timeout )
-                {
-                    CommunicationError = true;
-                    _Command = null;
-                }
-                if ( !value.Completed )
-                {
-                    _Command.Response = value.Response;
-                }
-            }
-        }
+    public RequestStartMeasurement(
+        float sampleRate,
+        float channel1Rate,
+        MeasurementIntervalEnum interval,
+        int duration,
+        int pause,
+        DateTime startTime,
+        StartModeEnum startMode,
+        StopModeEnum stopMode,
+        DateTime stopTime,
+        string locationName,
+        string locationDecsription,
+      bool continueMeasurement
+      ) {
+      _SampleRate = sampleRate;
+      _Channel1Rate = channel1Rate;
+      _Interval = interval;
+      _Duration = duration;
+      _Pause = pause;
+      _StartTime = startTime;
+      _StartMode = startMode;
+      _StopMode = stopMode;
+      _StopTime = stopTime;
+      _LocationName = locationName;
+      _LocationDescription = locationDecsription;
+      _ContinueMeasurement = continueMeasurement;
+      // The logger clock is set to the PC time at the moment this request is created.
+      _Command = new SetTime(DateTime.Now);
     }
+
+    private BaseCommand _Command;
+
+    public override BaseCommand NextCommand {
+      get {
+        return _Command;
+      }
+    }
+
+    public override ResponseMessage ResponseMessage {
+      set {
+        if (value.Timeout) {
+          CommunicationError = true;
+          _Command = null;
+          return;
+        }
+        // Replies are stored but not checked, so the chain moves on even when a command fails.
+        _Command.Response = value.Response;
+        if (_Command is SetTime) {
+          _Command = new SetConfiguration(_SampleRate,_Channel1Rate);
+        }else if (_Command is SetConfiguration) {
+          _Command = new SetMeasumentPlan(_Interval, _Duration, _Pause, _StartTime, _StartMode, _StopMode, _StopTime);
+        } else if (_Command is SetMeasumentPlan) {
+          _Command = new SetName(_LocationName, _LocationDescription);
+        } else if (_Command is SetName)
+          _Command = new StartMeasurement(_ContinueMeasurement, _StartMode);
+        else
+          _Command = null;
+      }
+    }
+  }
 }

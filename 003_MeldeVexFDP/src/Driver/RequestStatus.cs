@@ -1,23 +1,47 @@
-using MeldeVex.FDP.Driver.Command;
 using MeldeVex.FDP.Data;
+using MeldeVex.FDP.Driver.Command;
 
 namespace MeldeVex.FDP.Driver
 {
     /// <summary>
-    /// Polls the logger with CheckIdle; a "&gt;" reply marks it idle.
+    /// Polls the device state; a timeout forces Stopped and flags a communication error.
     /// </summary>
-    public class RequestStatus : RequestMessage
+    public sealed class RequestStatus : RequestMessage
     {
-        StateEnum _FDPState;
-        BaseCommand _Command;
+        private StateEnum _FDPState;
+
+        private BaseCommand _Command;
+        
+        public RequestStatus()
+        {
+            _Command = new GetState();
+        }
+
+        /// <summary>
+        /// Carries a known state without sending anything until NextCommand creates a GetState.
+        /// </summary>
+        public RequestStatus(StateEnum state)
+        {
+            _FDPState = state;
+        }
+
+        public StateEnum FDPState
+        {
+            get
+            {
+                return _FDPState;
+            }
+        }
 
         public override BaseCommand NextCommand
         {
             get
             {
+                // Recreated after a response cleared it, so the same request can be sent again.
                 if (_Command == null)
-                    _Command = new CheckIdle();
-
+                {
+                    _Command = new GetState();
+                }
                 return _Command;
             }
         }
@@ -26,36 +50,25 @@ namespace MeldeVex.FDP.Driver
         {
             set
             {
-                if (value.Timeout)
-                {
-                    _Command = null;
-                    CommunicationError = true;
 
-                }
-                if (!value.Completed)
+            // No reply means the device cannot be assumed running, so Stopped is reported.
+            if (value.Timeout)
+            {
+                _FDPState = StateEnum.Stopped;
+                CommunicationError = true;
+                _Command = null;
+                return;
+            }
+            
+                // Null means no command is pending, so a stray response is ignored.
+                if (_Command != null)
                 {
                     _Command.Response = value.Response;
+                    _FDPState = (_Command as GetState).FDPState;
+                    _Command = null;
+                }
 
-                    if (_Command is CheckIdle)
-                    {
-                        // Any other reply leaves _FDPState as it was, or as set through the
-                        // property.
-                        if (_Command.Response == ">")
-                        {
-                            _FDPState = StateEnum.Idle;
-                        }
-
-                    }
-                 }
             }
-        }
-
-        /// <summary>
-        /// Public setter so the state can be assigned from outside before the poll.
-        /// </summary>
-        public StateEnum FDPState {
-            set { _FDPState = value;} 
-            get { return _FDPState; }
         }
     }
 }

@@ -1,133 +1,90 @@
 using System;
-
-using MeldeVex.FDP.Data;
+using System.IO.Ports;
+using System.Collections.Generic;
+using System.Linq;
 using MeldeVex.FDP.Driver.Command;
+using System.Threading;
+using MeldeVex.Core.Forms;
+using MeldeVex.Core.Threading;
+using MeldeVex.Core.Data;
+using MeldeVex.FDP.Data;
 
-namespace MeldeVex.FDP.Driver
-{
-    /// <summary>
-    /// Uploads each catalog in turn; GetFile and NextFile alternate, and _Reading marks whether the
-    /// current GetFile is pulling data.
-    /// </summary>
-    public sealed class RequestUpload : RequestMessage
-    {
-        Catalog[] _Catalogs;
+namespace MeldeVex.FDP.Driver {
+  /// <summary>
+  /// Uploads every catalog in turn, gathering blocks until each catalog's Count of readings
+  /// arrives.
+  /// </summary>
+  public sealed class RequestUpload : RequestMessage {
+    private int _TotalUpload;
+    private int _UpLoaded;
+    private Catalog[] _Catalogs;
+    private GetMeasuredData _CommandGetData;
+    private BaseCommand _Command;
+    private BaseCommand _AckCommand;
+    private List<float> _Values = new List<float>();
 
-        public RequestUpload ( Catalog[] catalogs )
-        {
-            _Catalogs = catalogs;
-            _Progress = false;
-        }
-
-        public Catalog[] Catalogs
-        {
-            get
-            {
-                return _Catalogs;
-            }
-        }
-
-        BaseCommand _Command;
-        /// <summary>
-        /// file is a 1-based counter; the catalog for the current file is _Catalogs[file-1].
-        /// </summary>
-        UInt16 file;
-        Boolean _Reading;
-
-        public override BaseCommand NextCommand
-        {
-            get
-            {
-                if (_Command == null)
-                {
-                    file = 0;
-                    _Command = new GetFile();
-                    _Reading = false;
-                }
-                else if (_Command is GetFile)
-                {
-                    if (_Reading)
-                    {
-                        file++;
-                        // The sequence ends at the first catalog with no data.
-                        if ( _Catalogs[file-1].DataSize > 0 )
-                            _Command = new GetFile();
-                        else
-                            _Command = null;
-                        _Reading = false;
-                    }
-                    else
-                        _Command = new NextFile();
-                }
-                else if (_Command is NextFile)
-                {
-                    _Command = new GetFile();
-                    _Reading = true;
-                }
-                return _Command;
-            }
-        }
-        Boolean _Progress;
-        /// <summary>
-        /// Returns 100 when a block is complete and 0 otherwise; the caller reads it as a per-step
-        /// value, not a running total.
-        /// </summary>
-        public override Int32 Progress()
-        {
-            if ( (_Command is GetFile) && (_Reading == false))
-            {
-                if ( _Catalogs[file-1].FirstBlockToReceive == 0)
-                    _Progress = true;
-                return (_Progress == true ? 100 : 0);
-            }
-            else
-            if ((_Command is NextFile) && (_Reading == true))
-            {
-                _Progress = false;
-                return 100;
-            }
-            return 0;
-        }
-
-        public override ResponseMessage ResponseMessage
-        {
-            set
-            {
-                Boolean endOfFile = false;
-
-                if (value.Timeout)
-                {
-                    CommunicationError = true;
-                    _Catalogs = null;
-                    _Command = null;
-                }
-                if ( !value.Completed )
-                {
-                    _Command.Response = value.Response;
-                    // A command error and an end of file both end the data append for this reply.
-                    if ( (_Command.Error == true) || (_Command.EndOfFile == true) )
-                        endOfFile = true;
-                }
-                if (_Command is GetFile && _Reading && (endOfFile == false))
-                {
-                    UInt32 actualSize;
-                    _Catalogs[file-1].AddData((_Command as GetFile).Data, out actualSize);
-                    // A full append counts as progress; zero bytes accepted fails the whole
-                    // upload.
-                    if ((_Command as GetFile).Data.Length == actualSize)
-                        _Progress = true;
-                    else
-                    {
-                        if (actualSize == 0)
-                        {
-                           UploadFailed = true;
-                           _Command = null;
-                        }
-                        else
-                            _Progress = false;
-                    }
-                }
-            }
-        }
+    public RequestUpload(Catalog[] catalogs)
+      : base() {
+      _Catalogs = catalogs;
+      UploadFailed = false;
+      Index = 0;
+      foreach (var cat in catalogs) {
+        _TotalUpload += cat.Count;
+      }
+      // The logger numbers catalogs from one, while Catalog.Index is zero based.
+      _CommandGetData = new GetMeasuredData(_Catalogs[Index].Index+1);
+      _Command = _CommandGetData;
     }
+    public int Index { get; set; }
+    public float[] Values { get; set; }
+    public Catalog[] Catalogs { get { return _Catalogs; } }
+
+    public override BaseCommand AckCommand { get { return _AckCommand; } }
+
+    public override BaseCommand NextCommand {
+      get {
+        return _Command;
+      }
+    }
+
+    public override ResponseMessage ResponseMessage {
+      set {
+        if (!value.Timeout) {
+          _CommandGetData.Response = value.Response;
+          if (_CommandGetData.ChecksumOk && (! _CommandGetData.Error)) {
+            _Values.AddRange(_CommandGetData.Data);
+            _UpLoaded += _CommandGetData.Data.Count();
+            // Equality is required; a block that overshoots the count leaves this never matching.
+            if (_Catalogs[Index].Count == _Values.Count) {
+              _Catalogs[Index].Data = _Values.ToArray();
+              _Values.Clear();
+              Index++;
+              if (_Catalogs.Count() > Index) {
+                _CommandGetData = new GetMeasuredData(_Catalogs[Index].Index+1);
+                _Command = _CommandGetData;
+              } else
+                _Command = null;
+            } else
+              _Command = new None();
+            _AckCommand = new Ok();
+          } else {
+            // Checksum failure or other problems
+            UploadFailed = true;
+            // Any bad block aborts the whole upload with no retry.
+            _Command = null;
+            _AckCommand = null;
+          }
+        } else {
+          // Timeout
+          UploadFailed = true;
+          _Command = null;
+          _AckCommand = null;
+        }
+      }
+    }
+    public override Progress Progress {
+      get { return new ProgressUpload(_UpLoaded, _TotalUpload); }
+    }
+    public bool UploadFailed { get; set; }
+  }
 }

@@ -207,7 +207,8 @@ namespace MeldeVex.FDP.GUI
                      // settings.
                      _Header = _FileSupport.Header;
                     _Graph.Channels = 2;
-                    _Graph.SampleRate = _FileSupport.Header.SampleRate;
+                    SampleRate = _FileSupport.Header.SampleRate;
+                    Channel1InputRange = _FileSupport.Header.Ch1InputRange;
                     _Graph.StartTime = _FileSupport.Header.StartTime;
                     PlotStartTime = _FileSupport.Header.StartTime;
                     // Points are appended, so data already on the plot is extended, not replaced.
@@ -458,12 +459,43 @@ namespace MeldeVex.FDP.GUI
             }
         }
 
+        /// <summary>
+        /// Removes the span between the two guides from both channels.
+        /// </summary>
         public void Delete()
         {
-            
+            Cut(false);
         }
+
+        /// <summary>
+        /// Keeps only the span between the two guides on both channels.
+        /// </summary>
         public void Clip()
         {
+            Cut(true);
+        }
+
+        private void Cut(bool keepSpan)
+        {
+            if (!SelectionActive)
+                return;
+            double start = AxisGuideLeft.Value.ToOADate();
+            double end = AxisGuideRight.Value.ToOADate();
+            foreach (FDPGraphArea area in new FDPGraphArea[] { _Graph.GraphAreaChannel1, _Graph.GraphAreaChannel2 })
+            {
+                DataPoint[] points = area.Series[0].Points.Where(p => (p.XValue >= start && p.XValue <= end) == keepSpan).ToArray();
+                area.ClearPoints();
+                foreach (DataPoint p in points)
+                    area.AddPoint(DateTime.FromOADate(p.XValue), area.AxisY.ValueDefinition.ToSI(p.YValues[0]));
+                if (points.Length > 0)
+                {
+                    area.AxisX.Minimum = points[0].XValue;
+                    area.AxisX.Maximum = points[points.Length - 1].XValue;
+                }
+            }
+            if (_Graph.GraphAreaChannel1.Series[0].Points.Count > 0)
+                PlotStartTime = DateTime.FromOADate(_Graph.GraphAreaChannel1.Series[0].Points.First().XValue);
+            _Graph.Invalidate();
         }
 
         /// <summary>

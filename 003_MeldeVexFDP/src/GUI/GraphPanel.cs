@@ -746,7 +746,7 @@ namespace MeldeVex.FDP.GUI {
 
 		public double Channel2Left {
 			set {
-				_Channel2Left = _Channel1ValueDefinition.ToString(_Channel2ValueDefinition.FromSI(value));
+				_Channel2Left = _Channel2ValueDefinition.ToString(_Channel2ValueDefinition.FromSI(value));
 				if (tbxChannel2Left.Enabled) tbxChannel2Left.Text = _Channel2Left;
 			}
 		}

@@ -403,9 +403,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 				if (a.AxisXUnit != "")
 				{
 					SizeF s = g.MeasureString (a.AxisXUnit, a.AxisX.LabelStyle.Font);
-					// This centers on half the area's right edge, which equals the area's center
-					// only when the area starts at x = 0.
-					float x = (r.X + r.Width)/2 - s.Width / 2;
+					float x = r.X + r.Width/2 - s.Width / 2;
 					g.DrawString (a.AxisXUnit, a.AxisX.LabelStyle.Font, Brushes.Black, new PointF (x, r.Y + r.Height - s.Height));
 				}
 			}
@@ -596,10 +594,9 @@ namespace MeldeVex.Core.Forms.DataVisualization
 			}
 			this.Width = this.Parent.Width-this.Parent.Margin.Horizontal;
 
-			// These are control-relative sizes, but the location adds the control's Location, so a
-			// control not placed at 0,0 shifts its areas.
+			// Control-relative sizes and location.
 			_AreaSize = new Size(Width-InnerPadding.Horizontal, Height-InnerPadding.Vertical);
-			_AreaLocation = new Point (Location.X+InnerPadding.Left, Location.Y+InnerPadding.Top);
+			_AreaLocation = new Point (InnerPadding.Left, InnerPadding.Top);
 
 			int ct = 0;
 			foreach (GraphArea chA in this.ChartAreas)
@@ -615,7 +612,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 					chA.Position = PositionFromPixels(
 						_AreaLocation.X + AreaOuterPadding.Left,
 						_AreaLocation.Y + AreaOuterPadding.Top + (_AreaSize.Height/_VisibleGraphs) * ct,
-						_AreaSize.Width - areaControlWidth - AreaOuterPadding.Right,
+						_AreaSize.Width - areaControlWidth - AreaOuterPadding.Horizontal,
 						_AreaSize.Height/_VisibleGraphs - AreaOuterPadding.Vertical);
 					Rectangle chrect = PositionToPixels(chA.Position);
 					// Inner plot position is given in percent of the area rectangle, hence

@@ -44,10 +44,8 @@ namespace MeldeVex.Core.Forms.DataVisualization
 		{
 			get
 			{
-				// Returns the definition's Label, not the Unit that the setter writes, so reading
-				// back can differ from the value set.
 				if (ValueDefinition != null)
-					return ValueDefinition.Label;
+					return ValueDefinition.Unit;
 				else
 					return "";
 			}

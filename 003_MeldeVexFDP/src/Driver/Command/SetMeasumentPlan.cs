@@ -41,12 +41,12 @@ namespace MeldeVex.FDP.Driver.Command
                 // A pause of zero stays zero instead of going negative.
                 int _p = (_Pause == 0) ? 0 : _Pause - 1;
                 // Any interval other than Interval is sent as CONT, any start mode other than Now
-                // or Powerup as CONT, and any stop mode other than Full or Never as TIME.
+                // or Powerup as TIME, and any stop mode other than Full or Never as TIME.
                 string stringCmd = string.Format(CommandString,
 					(_Interval == MeasurementIntervalEnum.Interval) ? "INTV" : "CONT",
 					_Duration.ToString(),
 					_p,
-					(_StartMode == StartModeEnum.Now) ? "NOW" : (_StartMode == StartModeEnum.Powerup) ? "POWERUP" : "CONT",
+					(_StartMode == StartModeEnum.Now) ? "NOW" : (_StartMode == StartModeEnum.Powerup) ? "POWERUP" : "TIME",
 					_dt.ToString("dd.MM.yy HH:mm"),
 					(_StopMode == StopModeEnum.Full) ? "FULL" : (_StopMode == StopModeEnum.Never) ? "NEVER" : "TIME",
 					_StopTime.ToString("dd.MM.yy HH:mm"));

@@ -242,12 +242,12 @@ namespace MeldeVex.FDP.Forms.DataVisualization
                             {
                                 // If the first point already lies inside the view, _min is still
                                 // null here and this comparison throws.
-                                if (p.YValues[0] < _min.YValues[0])
+                                if (_min == null || p.YValues[0] < _min.YValues[0])
                                     _min = p;
                             }
                             else
                             {
-                                if (p.YValues[0] < _min.YValues[0])
+                                if (_min == null || p.YValues[0] < _min.YValues[0])
                                 {
                                     _min = p;
                                     break;
@@ -277,7 +277,7 @@ namespace MeldeVex.FDP.Forms.DataVisualization
                     // The cache is checked against the zoomed minimum field, not the maximum one.
                     // So after ZoomIn, which clears only the minimum, the maximum is recomputed on
                     // the next read.
-                    if (!_YAutoScaleZoomedMinimum.HasValue)
+                    if (!_YAutoScaleZoomedMaximum.HasValue)
                     {
                         foreach (DataPoint p in Series[0].Points)
                         {
@@ -285,12 +285,12 @@ namespace MeldeVex.FDP.Forms.DataVisualization
                                 _min = p;
                             else if(p.XValue >= AxisX.ScaleView.ViewMinimum && p.XValue <= AxisX.ScaleView.ViewMaximum)
                             {
-                                if (p.YValues[0] > _min.YValues[0])
+                                if (_min == null || p.YValues[0] > _min.YValues[0])
                                     _min = p;
                             }
                             else
                             {
-                                if (p.YValues[0] > _min.YValues[0])
+                                if (_min == null || p.YValues[0] > _min.YValues[0])
                                 {
                                     _min = p;
                                     break;
@@ -415,8 +415,7 @@ namespace MeldeVex.FDP.Forms.DataVisualization
 	    {
             get
             {
-                // The SI copy is built once and never refreshed, so points added later are missing
-                // from it.
+                // The SI copy is built on first read after the points change.
                 if (_YValues == null)
                 {
                     _YValues = new double[Series[0].Points.Count];
@@ -434,8 +433,8 @@ namespace MeldeVex.FDP.Forms.DataVisualization
             // zoom in the view history.
             AxisX.ScaleView.Zoom(AxisX.AxisGuides.LeftGuide.Value, AxisX.AxisGuides.RightGuide.Value - AxisX.AxisGuides.LeftGuide.Value, DateTimeIntervalType.Auto, true);
 
-            // Clearing the minimum makes both zoomed getters scan again, because the maximum
-            // getter also checks the minimum cache.
+            // Clearing the caches makes both zoomed getters scan again.
+            YAutoScaleZoomedMaximum = null;
             YAutoScaleZoomedMinimum = null;
             if (AutoScale)
             {
@@ -499,6 +498,7 @@ namespace MeldeVex.FDP.Forms.DataVisualization
             // Points are stored in display units; the getters convert back with ToSI.
             double val = AxisY.ValueDefinition.FromSI(value);
             Series[0].Points.AddXY(time.ToOADate(), val);
+            _YValues = null;
             YAutoScaleMaximum = val;
             YAutoScaleMinimum = val;
         }
@@ -506,6 +506,7 @@ namespace MeldeVex.FDP.Forms.DataVisualization
         public void ClearPoints()
         {
             Series[0].Points.Clear();
+            _YValues = null;
         }
 
         public double[] GetPoints(DateTime startTime, DateTime endTime)

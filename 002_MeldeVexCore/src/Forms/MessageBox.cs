@@ -1,0 +1,21 @@
+using System;
+using System.Windows.Forms;
+
+namespace MeldeVex.Core.Forms
+{
+    /// <summary>
+    /// Message box used by the library; shows the standard Windows Forms message box.
+    /// </summary>
+    public static class MessageBox
+    {
+        public static DialogResult Show(string text)
+        {
+            return System.Windows.Forms.MessageBox.Show(text);
+        }
+
+        public static DialogResult Show(string text, string caption, MessageBoxButtons buttons, MessageBoxIcon icon)
+        {
+            return System.Windows.Forms.MessageBox.Show(text, caption, buttons, icon);
+        }
+    }
+}
