@@ -56,6 +56,8 @@ namespace MeldeVex.Core.GUI
         /// <param name="style">Style such as bold, italic, blue, or green</param>
         public void AddFormattedText(string text, string style)
         {
+            // RTF's own characters are escaped so that they show as text.
+            text = text.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
             // Text without a newline is kept whole. Otherwise each line but the last ends in
             // \par: "a\nb" gives "a\par b".
             var plainText = text.Contains('\n') ? "" : text;
@@ -79,7 +81,8 @@ namespace MeldeVex.Core.GUI
                     if (plainText[j] > 255)
                     {
                         string str = plainText.Substring(0, j);
-                        str = str + @"\u" + (int)plainText[j] + " ";
+                        // With \uc1 in the header, readers skip the '?' fallback after \uN.
+                        str = str + @"\u" + (int)plainText[j] + "?";
                         str = str + plainText.Substring(j + 1);
                         plainText = str;
                         needsConvert = true;
@@ -137,7 +140,7 @@ namespace MeldeVex.Core.GUI
             {
                 // Colour table entry 1 is blue (0,0,255) and entry 2 is green (0,128,0). These
                 // match the Blue (\cf1) and Green (\cf2) flags. Entry 0 is the default colour.
-                Rtf = @"{\rtf1\ansicpg1252\uc0{\colortbl ;\red0\green0\blue255;\red0\green128\blue0;}" + _RTF + "}";
+                Rtf = @"{\rtf1\ansicpg1252\uc1{\colortbl ;\red0\green0\blue255;\red0\green128\blue0;}" + _RTF + "}";
                 _FormattedRTF = _RTF;
                 // After commit, new calls to AddFormattedText start an empty document, and the
                 // control shows only what was committed.

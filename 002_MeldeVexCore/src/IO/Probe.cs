@@ -15,7 +15,7 @@ namespace MeldeVex.Core.IO
         public double D;
         public double RR;
         public double RC;
-        public double Rmax;
+        public double Rmax = double.NaN;   // NaN: no upper limit for the Rr and Rc readings
 
         public String Tag;
         public String Description;

@@ -292,7 +292,14 @@ namespace MeldeVex.FDP.Driver
             // 100 bytes).
             _Port.ReadBufferSize = 1024 * 100;   // 100 KBytes
 
-            _Port.ReceivedBytesThreshold = 100;
+            // Mono does not implement ReceivedBytesThreshold; the reader does not rely on it.
+            try
+            {
+                _Port.ReceivedBytesThreshold = 100;
+            }
+            catch (NotImplementedException)
+            {
+            }
 
             _Port.DtrEnable = true;
             _Port.RtsEnable = true;
@@ -366,9 +373,9 @@ namespace MeldeVex.FDP.Driver
         /// <param name="command"></param>
         private void SendDefaultCommand(byte[] command)
         {
-            // The ResponseMessage is created without a timeout argument, unlike the other calls
-            // here.
-            SendCommand(command, new ResponseMessage());
+            // Like the other calls here, the reply is waited for ResponseTimeout at most, so a
+            // silent logger cannot stop the driver.
+            SendCommand(command, new ResponseMessage(ResponseTimeout));
         }
 
         /// <summary>

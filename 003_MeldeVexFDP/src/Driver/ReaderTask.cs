@@ -47,7 +47,7 @@ namespace MeldeVex.FDP.Driver {
             try {
               if (_ResponseMessage.Flush) {
                 // Flush drops everything buffered and replies at once with no data.
-                _Port.ReadExisting();
+                _Port.DiscardInBuffer();
                 _DatainBufferCount = 0;
                 _DatainBufferIndex = -1;
                 break;
