@@ -495,9 +495,12 @@ namespace FDPLogger
             return (Single)(0.8 * range * Math.Sin(2 * Math.PI * t / 20.0));
         }
 
+        /// <summary>
+        /// Channel 2 measures millivolts: a ramp from -2 mV to 2 mV every 30 s.
+        /// </summary>
         private static Single Channel2(Double t)
         {
-            return (Single)(5.0 * (t % 30.0) / 30.0);
+            return (Single)(0.004 * (t % 30.0) / 30.0 - 0.002);
         }
 
         // ---------------- catalog and upload ----------------

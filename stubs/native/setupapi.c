@@ -30,7 +30,7 @@ typedef struct
 {
     uint32_t cbSize;
     uint8_t ClassGuid[16];
-    intptr_t DevInst;
+    uint32_t DevInst;
     intptr_t Reserved;
 } SP_DEVINFO_DATA;
 

@@ -87,7 +87,7 @@ namespace FDP02.Tests
 
             FormPlotter plot = (FormPlotter)_App.Run(() => _App.Form.ActiveMdiChild);
             float[] expected = Enumerable.Range(0, 600).Select(i => i / 10.0).SelectMany(t => new[]
-                { (float)(0.8 * 2.5f * Math.Sin(2 * Math.PI * t / 20.0)), (float)(5.0 * (t % 30.0) / 30.0) }).ToArray();
+                { (float)(0.8 * 2.5f * Math.Sin(2 * Math.PI * t / 20.0)), (float)(0.004 * (t % 30.0) / 30.0 - 0.002) }).ToArray();
             Assert.Equal(expected, _App.Run(() => plot.PlotData));
             FileSupport backup = new FileSupport();
             Assert.True(backup.Read(Path.Combine(UserSettings.BackupFolder, plot.FileName)));

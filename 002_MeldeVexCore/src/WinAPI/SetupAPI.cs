@@ -126,7 +126,7 @@ namespace MeldeVex.Core.WinAPI
             public Int32 cbSize;
             public Guid ClassGuid;
 
-            public IntPtr DevInst;
+            public Int32 DevInst;
             public IntPtr Reserved;
         }
 

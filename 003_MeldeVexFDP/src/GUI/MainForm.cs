@@ -142,6 +142,8 @@ namespace MeldeVex.FDP.GUI
         {
             if (Marshal(new StatusChangeCallback(PropertiesCallback), properties))
                 return;
+            // The grid reads the values again only when it is given another object.
+            statusPanel.DataSource = null;
             statusPanel.DataSource = properties;
             UpdateControls();
         }

@@ -32,6 +32,8 @@ namespace MeldeVex.FDP.GUI
             Text = title;
             _Table.Dock = DockStyle.Fill;
             _Table.ColumnCount = 2;
+            _Table.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 140));
+            _Table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
             Controls.Add(_Table);
             _Table.BringToFront();
 

@@ -295,11 +295,9 @@ namespace MeldeVex.Core.Forms.DataVisualization
         public void Apply()
         {
             _Axis.Logarithmic = checkBoxLog.Checked;
-            // OK by Enter leaves the focus in a limit box whose Leave has not run yet.
-            if (textBoxMinimum.Focused)
-                textBoxMinimum_Leave(this, EventArgs.Empty);
-            if (textBoxMaximum.Focused)
-                textBoxMaximum_Leave(this, EventArgs.Empty);
+            // OK by Enter may leave the focus in a limit box whose Leave has not run yet.
+            textBoxMinimum_Leave(this, EventArgs.Empty);
+            textBoxMaximum_Leave(this, EventArgs.Empty);
 
             if (_Axis.Logarithmic)
             {
