@@ -15,7 +15,6 @@ namespace MeldeVex.FDP.GUI
     public partial class MainForm : Form
     {
         private Handler _Handler;
-        private FDPProperties _ConnectedFDP;
         private FormPlotter _LivePlotter;
         private ManualResetEvent _Closed = new ManualResetEvent(false);
 
@@ -79,7 +78,7 @@ namespace MeldeVex.FDP.GUI
             devicePanel.ButtonConnect.Enabled = (connected || _Handler.IsDisconnected) && devicePanel.SelectedFDP != null;
             devicePanel.ButtonConnect.Text = connected ? "Disconnect" : "Connect";
             devicePanel.LabelStatus.Text = _Handler.IsScanningPorts ? "Scanning" : _Handler.IsConnecting ? "Connecting"
-                : connected ? (_ConnectedFDP != null ? _ConnectedFDP.Status : null) ?? "Connected" : "Disconnected";
+                : connected ? _Handler.ConnectedFDP.Status ?? "Connected" : "Disconnected";
             foreach (ToolStripItem item in menuLogger.DropDownItems)
                 item.Enabled = connected;
             menuStopLive.Enabled = connected && _LivePlotter != null;
@@ -118,7 +117,6 @@ namespace MeldeVex.FDP.GUI
             if (Marshal(new ConnectCallback(ConnectCallback), device))
                 return;
             devicePanel.InvokeProgress(100, "");
-            _ConnectedFDP = device;
             if (device == null)
                 MessageBox.Show(this, "The logger could not be connected.", "Connect", MessageBoxButtons.OK, MessageBoxIcon.Error);
             statusPanel.DataSource = device;
@@ -130,9 +128,9 @@ namespace MeldeVex.FDP.GUI
         {
             if (Marshal(new DisconnectedCallback(DisconnectedCallback)))
                 return;
-            if (_ConnectedFDP != null)
-                _ConnectedFDP.Connected = false;
-            _ConnectedFDP = null;
+            // The handler keeps the last logger it connected.
+            if (_Handler.ConnectedFDP != null)
+                _Handler.ConnectedFDP.Connected = false;
             statusPanel.DataSource = null;
             devicePanel.HandleDisconnected();
             UpdateControls();
