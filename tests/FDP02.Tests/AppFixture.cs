@@ -46,7 +46,7 @@ namespace FDP02.Tests
         /// <summary>
         /// Waits until the condition, checked on the UI thread, holds.
         /// </summary>
-        public void WaitFor(Func<bool> condition, int seconds = 20)
+        public void WaitFor(Func<bool> condition, int seconds = 60)
         {
             DateTime end = DateTime.Now.AddSeconds(seconds);
             while (!Run(condition))

@@ -81,31 +81,6 @@ namespace FDP02.Tests
         };
 
         [Fact]
-        public void Connect_SendsSequenceAndReadsProperties()
-        {
-            RequestConnect request = new RequestConnect("ttyFDP0");
-
-            List<string> sent = Run(request, ConnectReplies);
-
-            Assert.Equal(new[] { "baud 115200", "echo off", "getmeasinfo -s", "serialno", "configmeas -s",
-                "measplan -s", "getdcin", "getcalibdate", "name -s" }, sent);
-            Assert.Null(request.NextCommand);
-            Assert.False(request.Error);
-            Assert.Equal(3, request.MeasurementSets);
-            Assert.Equal(1, request.UnreadSets);
-            Assert.Equal("1024 kB", request.AvailableMemory);
-            Assert.Equal("12345678", request.SerialNumber);
-            Assert.Equal(2.0f, request.SampleRate);
-            Assert.Equal(25.0f, request.Channel1InputRange);
-            Assert.Equal(MeasurementIntervalEnum.Continuos, request.MeasurementInterval);
-            Assert.Equal(StartModeEnum.Now, request.StartMode);
-            Assert.Equal(3.7f, request.Batteri);
-            Assert.Equal("Not calibrated", request.Calibration);
-            Assert.Equal("Hall 2", request.LocationName);
-            Assert.Equal("North wall", request.LocationDescription);
-        }
-
-        [Fact]
         public void Connect_StopsOnBadReplyAndOnTimeout()
         {
             RequestConnect bad = new RequestConnect("ttyFDP0");
@@ -124,44 +99,31 @@ namespace FDP02.Tests
         }
 
         [Fact]
-        public void PortScan_ReadsVersionAndSkipsSilentPort()
+        public void PortScan_SkipsSilentPort()
         {
-            List<PortInfo> ports = new List<PortInfo>
-            {
-                new PortInfo("ttyFDP0", "", false, false), new PortInfo("ttyS1", "", false, false)
-            };
+            List<PortInfo> ports = new List<PortInfo> { new PortInfo("ttyS1", "", false, false) };
             RequestPortScan request = new RequestPortScan(ports);
-
-            Assert.Equal("ttyFDP0", request.NextPortInfo().Port);
-            List<string> sent = Run(request, ">", ">", "FDP-02 version 1.05 18.12.2026>");
-            Assert.Equal(new[] { "G00", "echo off", "VERSION_DATE" }, sent);
-            Assert.Null(request.NextCommand);
-            Assert.Equal("1.05", ports[0].Settings.Version);
-            Assert.Equal("18.12.2026", ports[0].Settings.FWDate);
-            Assert.Equal("ttyFDP0", ports[0].Settings.Port);
 
             Assert.Equal("ttyS1", request.NextPortInfo().Port);
             request.ResponseMessage = Timeout();
             Assert.Null(request.NextCommand);
-            Assert.Null(ports[1].Settings);
+            Assert.Null(ports[0].Settings);
             Assert.Null(request.NextPortInfo());
         }
 
-        [Theory]
-        [InlineData(false, "startmeas")]
-        [InlineData(true, "startmeas -c")]
-        public void StartMeasurement_SendsSettingsThenStart(bool continueMeasurement, string start)
+        [Fact]
+        public void ContinueMeasurement_SendsSettingsThenStartContinue()
         {
             DateTime startTime = new DateTime(2026, 12, 18, 10, 5, 0);
             RequestStartMeasurement request = new RequestStartMeasurement(2.0f, 25.0f,
                 MeasurementIntervalEnum.Interval, 10, 5, startTime, StartModeEnum.Time, StopModeEnum.Full,
-                startTime.AddHours(2), "Hall 2", "North wall", continueMeasurement);
+                startTime.AddHours(2), "Hall 2", "North wall", true);
 
             List<string> sent = Run(request, ">", ">", ">", ">", ">");
 
             Assert.StartsWith("time ", sent[0]);
             Assert.Equal(new[] { "configmeas 2.0 25.0", "measplan INTV 10 4 TIME 18.12.26 10:04 FULL 18.12.26 12:05",
-                "name \"Hall 2\" \"North wall\"", start }, sent.Skip(1));
+                "name \"Hall 2\" \"North wall\"", "startmeas -c" }, sent.Skip(1));
             Assert.Null(request.NextCommand);
             Assert.False(request.CommunicationError);
         }

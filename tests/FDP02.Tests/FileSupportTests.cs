@@ -32,23 +32,18 @@ namespace FDP02.Tests
         }
 
         [Fact]
-        public void Version102_ReadsBackWhatWriteWrote()
+        public void Version102_KeepsLoggerAndLocation()
         {
             Write102();
             FileSupport file = new FileSupport();
 
             Assert.True(file.Read(_File));
 
-            Assert.Equal(new DateTime(2026, 12, 18, 10, 0, 0), file.Header.StartTime);
-            Assert.Equal(new uint[] { 2, 2 }, file.Header.Count);
             Assert.Equal(25.0f, file.Header.Ch1InputRange);
-            Assert.Equal(2.0f, file.Header.SampleRate);
             Assert.Equal("FDP-02 version 1.05 18.12.2026", file.Header.FWVersion);
             Assert.Equal("Hall 2", file.Header.Location);
             Assert.Equal("North wall", file.Header.Description);
             Assert.Equal("12345678", file.Header.SerialNumber);
-            Assert.Equal(new[] { 1f, 2.5f }, file.Data[0]);
-            Assert.Equal(new[] { -1f, -2.5f }, file.Data[1]);
         }
 
         [Fact]

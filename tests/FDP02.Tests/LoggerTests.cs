@@ -50,7 +50,16 @@ namespace FDP02.Tests
             _App.Run(delegate { devices.ButtonScan.PerformClick(); });
             _App.WaitFor(() => Handler.IsDisconnected && devices.DeviceListView.Items.Count == 1);
             _App.Run(delegate { devices.ButtonConnect.PerformClick(); });
-            _App.WaitFor(() => Handler.IsConnected && devices.LabelStatus.Text != "Connected");
+            WaitForConnection(devices);
+        }
+
+        /// <summary>
+        /// Waits until the window shows the connected logger's properties and its polled state.
+        /// </summary>
+        private void WaitForConnection(DevicePanel devices)
+        {
+            PropertyGrid grid = AppFixture.Find<PropertyGrid>(AppFixture.Find<StatusPanel>(_App.Form));
+            _App.WaitFor(() => Handler.IsConnected && grid.SelectedObject == Handler.ConnectedFDP && devices.LabelStatus.Text != "Connected");
         }
 
         [Fact]
@@ -64,7 +73,13 @@ namespace FDP02.Tests
             Assert.Equal("1.05", fdp.Version);
             Assert.Equal(Environment.GetEnvironmentVariable("FDP_STUB_PORT"), fdp.Port);
             Assert.Equal("02104711", fdp.SerialNumber);
+            Assert.Equal(new object[] { 2.5f, 3.62f.ToString("F01"), "2025-09-15" }, new object[] { fdp.Ch1InputRange, fdp.Power, fdp.Calibration });
+            Assert.EndsWith(" kB", fdp.AvailableMemory);
             Assert.True(fdp.Connected);
+            // The stand-in logs each command it gets; the connect sends these in this order.
+            string log = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FDP_STUB_DIR"), "logger.log"));
+            Assert.Contains(string.Join("\n", new[] { "baud 115200", "echo off", "getmeasinfo -s", "serialno", "configmeas -s",
+                "measplan -s", "getdcin", "getcalibdate", "name -s" }.Select(c => "FDPLogger: " + c)), log);
             PropertyGrid grid = AppFixture.Find<PropertyGrid>(AppFixture.Find<StatusPanel>(_App.Form));
             Assert.Same(fdp, _App.Run(() => grid.SelectedObject));
         }
@@ -105,7 +120,8 @@ namespace FDP02.Tests
             Assert.All(_App.Run(() => plot.PlotData), v => Assert.InRange(v, -5f, 5f));
 
             Menu("Stop live plot");
-            _App.WaitFor(() => !Handler.IsPlotting);
+            ToolStripItem stopLive = Field<ToolStripItem>(_App.Form, "menuStopLive");
+            _App.WaitFor(() => !Handler.IsPlotting && !stopLive.Enabled);
             int count = _App.Run(() => plot.PlotData.Length);
             System.Threading.Thread.Sleep(1000);
             Assert.InRange(_App.Run(() => plot.PlotData.Length), count, count + 2);
@@ -135,10 +151,11 @@ namespace FDP02.Tests
 
             DevicePanel devices = AppFixture.Find<DevicePanel>(_App.Form);
             _App.Run(delegate { devices.ButtonConnect.PerformClick(); });
-            _App.WaitFor(() => Handler.IsDisconnected);
+            PropertyGrid grid = AppFixture.Find<PropertyGrid>(AppFixture.Find<StatusPanel>(_App.Form));
+            _App.WaitFor(() => Handler.IsDisconnected && grid.SelectedObject == null);
             Assert.False(devices.SelectedFDP.Connected);
             _App.Run(delegate { devices.ButtonConnect.PerformClick(); });
-            _App.WaitFor(() => Handler.IsConnected && Handler.ConnectedFDP != null && Handler.ConnectedFDP.Name != null);
+            WaitForConnection(devices);
 
             FDPProperties fdp = Handler.ConnectedFDP;
             Assert.Equal(5f, fdp.SampleRate);

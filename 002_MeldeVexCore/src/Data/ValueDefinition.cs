@@ -31,13 +31,10 @@ namespace MeldeVex.Core.Data
 
         public ValueDefinition(string name, string label, string unit, string format, int exponent, string description, string reserved)
         {
-            Label = label;
             Unit = unit;
             _Format = format;
             _Exponent = exponent;
         }
-
-        public string Label { get; private set; }
 
         public string Unit { get; set; }
 

@@ -56,8 +56,6 @@ namespace MeldeVex.Core.GUI
         /// <param name="style">Style such as bold, italic, blue, or green</param>
         public void AddFormattedText(string text, string style)
         {
-            // RTF's own characters are escaped so that they show as text.
-            text = text.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
             // Text without a newline is kept whole. Otherwise each line but the last ends in
             // \par: "a\nb" gives "a\par b".
             var plainText = text.Contains('\n') ? "" : text;

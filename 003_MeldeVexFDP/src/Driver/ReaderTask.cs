@@ -47,6 +47,7 @@ namespace MeldeVex.FDP.Driver {
             try {
               if (_ResponseMessage.Flush) {
                 // Flush drops everything buffered and replies at once with no data.
+                // DiscardInBuffer, as ReadExisting blocks on an empty pseudo-terminal under Mono.
                 _Port.DiscardInBuffer();
                 _DatainBufferCount = 0;
                 _DatainBufferIndex = -1;

@@ -240,8 +240,6 @@ namespace MeldeVex.FDP.Forms.DataVisualization
                                 _min = p;
                             else if (p.XValue >= AxisX.ScaleView.ViewMinimum && p.XValue <= AxisX.ScaleView.ViewMaximum)
                             {
-                                // If the first point already lies inside the view, _min is still
-                                // null here and this comparison throws.
                                 if (_min == null || p.YValues[0] < _min.YValues[0])
                                     _min = p;
                             }
@@ -274,9 +272,6 @@ namespace MeldeVex.FDP.Forms.DataVisualization
                 if (AxisX.ScaleView.IsZoomed)
                 {
                     DataPoint _min = null;
-                    // The cache is checked against the zoomed minimum field, not the maximum one.
-                    // So after ZoomIn, which clears only the minimum, the maximum is recomputed on
-                    // the next read.
                     if (!_YAutoScaleZoomedMaximum.HasValue)
                     {
                         foreach (DataPoint p in Series[0].Points)
