@@ -58,6 +58,9 @@ namespace FDP02
             }
             finally
             {
+                // Closing the main window ends the driver's threads (MainForm.OnFormClosed),
+                // which ExitThread and Exit skip under Mono.
+                Program.Parent.Close ();
                 Application.ExitThread ();
                 Application.Exit ();
             }

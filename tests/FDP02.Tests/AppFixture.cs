@@ -56,11 +56,11 @@ namespace FDP02.Tests
             }
         }
 
-        public static T Find<T>(Control parent) where T : Control
+        public static T Find<T>(Control parent, Func<T, bool> match = null) where T : Control
         {
             foreach (Control c in parent.Controls)
             {
-                T found = c as T ?? Find<T>(c);
+                T found = c is T && (match == null || match((T)c)) ? (T)c : Find<T>(c, match);
                 if (found != null)
                     return found;
             }

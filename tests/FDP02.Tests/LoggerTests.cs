@@ -1,11 +1,13 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
 using MeldeVex.FDP.Data;
 using MeldeVex.FDP.Driver;
+using MeldeVex.FDP.Forms.DataVisualization;
 using MeldeVex.FDP.GUI;
 using Xunit;
 
@@ -54,6 +56,18 @@ namespace FDP02.Tests
         }
 
         /// <summary>
+        /// Disconnects and waits until the window has handled it.
+        /// </summary>
+        private DevicePanel Disconnect()
+        {
+            DevicePanel devices = AppFixture.Find<DevicePanel>(_App.Form);
+            PropertyGrid grid = AppFixture.Find<PropertyGrid>(AppFixture.Find<StatusPanel>(_App.Form));
+            _App.Run(delegate { devices.ButtonConnect.PerformClick(); });
+            _App.WaitFor(() => Handler.IsDisconnected && grid.SelectedObject == null);
+            return devices;
+        }
+
+        /// <summary>
         /// Waits until the window shows the connected logger's properties and its polled state.
         /// </summary>
         private void WaitForConnection(DevicePanel devices)
@@ -84,10 +98,11 @@ namespace FDP02.Tests
             Assert.Same(fdp, _App.Run(() => grid.SelectedObject));
         }
 
-        [Fact]
-        public void Upload_PlotsTheStoredSetAndBacksItUp()
+        /// <summary>
+        /// Uploads the stand-in's first set (600 readings at 10 Hz, yesterday 10:00).
+        /// </summary>
+        private FormPlotter UploadFirstSet()
         {
-            Connect();
             int plots = _App.Run(() => _App.Form.MdiChildren.Length);
             Menu("Upload...");
             CatalogDialog dialog = WaitForDialog<CatalogDialog>();
@@ -99,8 +114,44 @@ namespace FDP02.Tests
                 dialog.AcceptButton.PerformClick();
             });
             _App.WaitFor(() => _App.Form.MdiChildren.Length == plots + 1);
+            return (FormPlotter)_App.Run(() => _App.Form.ActiveMdiChild);
+        }
 
-            FormPlotter plot = (FormPlotter)_App.Run(() => _App.Form.ActiveMdiChild);
+        /// <summary>
+        /// Sets the guides near the plot's start, exports the clip into a file as a user would and
+        /// returns its lines, split into cells.
+        /// </summary>
+        private string[][] ExportClip(FormPlotter plot)
+        {
+            string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".csv");
+            _App.Run(delegate
+            {
+                FDPGraph graph = AppFixture.Find<FDPGraph>(plot);
+                Rectangle r = graph.PlotArea(graph.GraphAreaChannel1);
+                PlotterTests.Click(graph, MouseButtons.Left, r.X + r.Width / 100, r.Y + 10);
+                PlotterTests.Click(graph, MouseButtons.Right, r.X + r.Width / 20, r.Y + 10);
+            });
+            _App.Form.BeginInvoke(new Action(plot.ExportClip));
+            _App.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "Select filename for clip export"));
+            _App.Run(delegate
+            {
+                Form dialog = Application.OpenForms.Cast<Form>().First(f => f.Text == "Select filename for clip export");
+                AppFixture.Find<ComboBox>(dialog, c => c.Text.EndsWith(".csv")).Text = file;
+                AppFixture.Find<Button>(dialog, b => b.Text.Replace("&", "") == "Save").PerformClick();
+            });
+            _App.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "Clip Export"));
+            _App.Run(delegate { Application.OpenForms.Cast<Form>().First(f => f.Text == "Clip Export").Close(); });
+            string sep = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
+            string[][] cells = File.ReadAllLines(file).Select(l => l.Split(new[] { sep }, StringSplitOptions.None)).ToArray();
+            File.Delete(file);
+            return cells;
+        }
+
+        [Fact]
+        public void Upload_PlotsTheStoredSetAndBacksItUp()
+        {
+            Connect();
+            FormPlotter plot = UploadFirstSet();
             float[] expected = Enumerable.Range(0, 600).Select(i => i / 10.0).SelectMany(t => new[]
                 { (float)(0.8 * 2.5f * Math.Sin(2 * Math.PI * t / 20.0)), (float)(0.004 * (t % 30.0) / 30.0 - 0.002) }).ToArray();
             Assert.Equal(expected, _App.Run(() => plot.PlotData));
@@ -111,17 +162,46 @@ namespace FDP02.Tests
         }
 
         [Fact]
+        public void ExportClip_HeaderOfUploadedAndLivePlots()
+        {
+            Connect();
+            FormPlotter uploaded = UploadFirstSet();
+            string[][] cells = ExportClip(uploaded);
+            Assert.Equal("600", cells[8][2]);
+            Assert.Equal(DateTime.Today.AddDays(-1).AddHours(10).AddMinutes(1).ToString(), cells[7][2]);
+            _App.Run(delegate { uploaded.Close(); });
+
+            FormPlotter live = StartLivePlot();
+            StopLivePlot();
+            cells = ExportClip(live);
+            Assert.Equal(new[] { "02104711", Handler.ConnectedFDP.FullVersion, live.PlotStartTime.ToString(), (live.PlotData.Length / 2).ToString(), live.SampleRate.ToString() },
+                new[] { cells[2][2], cells[3][2], cells[6][2], cells[8][2], cells[9][2] });
+            Assert.NotEmpty(cells.Skip(1).Where(row => row[5] != ""));
+            _App.Run(delegate { live.Close(); });
+        }
+
+        private FormPlotter StartLivePlot()
+        {
+            Menu("Start live plot");
+            _App.WaitFor(() => _App.Form.ActiveMdiChild is FormPlotter && ((FormPlotter)_App.Form.ActiveMdiChild).PlotData.Length >= 20);
+            return (FormPlotter)_App.Run(() => _App.Form.ActiveMdiChild);
+        }
+
+        private void StopLivePlot()
+        {
+            Menu("Stop live plot");
+            ToolStripItem stopLive = Field<ToolStripItem>(_App.Form, "menuStopLive");
+            _App.WaitFor(() => !stopLive.Enabled);
+        }
+
+        [Fact]
         public void LivePlot_DeliversValuesUntilStopped()
         {
             Connect();
-            Menu("Start live plot");
-            _App.WaitFor(() => _App.Form.ActiveMdiChild is FormPlotter && ((FormPlotter)_App.Form.ActiveMdiChild).PlotData.Length >= 20);
-            FormPlotter plot = (FormPlotter)_App.Run(() => _App.Form.ActiveMdiChild);
+            FormPlotter plot = StartLivePlot();
             Assert.All(_App.Run(() => plot.PlotData), v => Assert.InRange(v, -5f, 5f));
 
-            Menu("Stop live plot");
-            ToolStripItem stopLive = Field<ToolStripItem>(_App.Form, "menuStopLive");
-            _App.WaitFor(() => !Handler.IsPlotting && !stopLive.Enabled);
+            StopLivePlot();
             int count = _App.Run(() => plot.PlotData.Length);
             System.Threading.Thread.Sleep(1000);
             Assert.InRange(_App.Run(() => plot.PlotData.Length), count, count + 2);
@@ -149,10 +229,7 @@ namespace FDP02.Tests
             Menu("Stop measurement");
             _App.WaitFor(() => !Handler.IsMeasuring);
 
-            DevicePanel devices = AppFixture.Find<DevicePanel>(_App.Form);
-            _App.Run(delegate { devices.ButtonConnect.PerformClick(); });
-            PropertyGrid grid = AppFixture.Find<PropertyGrid>(AppFixture.Find<StatusPanel>(_App.Form));
-            _App.WaitFor(() => Handler.IsDisconnected && grid.SelectedObject == null);
+            DevicePanel devices = Disconnect();
             Assert.False(devices.SelectedFDP.Connected);
             _App.Run(delegate { devices.ButtonConnect.PerformClick(); });
             WaitForConnection(devices);
@@ -182,6 +259,8 @@ namespace FDP02.Tests
             {
                 File.Delete(mute);
                 _App.Run(delegate { Application.OpenForms.Cast<Form>().First(f => f.Text == "Communication error").Close(); });
+                // Status polling ends with the error; the next test connects afresh.
+                Disconnect();
             }
         }
 

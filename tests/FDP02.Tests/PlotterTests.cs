@@ -95,7 +95,7 @@ namespace FDP02.Tests
             Assert.Equal(clip ? Start.AddMilliseconds(100 * inSpan[0]) : Start, plot.PlotStartTime, TimeSpan.FromMilliseconds(1));
         }
 
-        private static void Click(Control control, MouseButtons button, int x, int y)
+        internal static void Click(Control control, MouseButtons button, int x, int y)
         {
             typeof(Control).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance)
                 .Invoke(control, new object[] { new MouseEventArgs(button, 1, x, y, 0) });

@@ -134,8 +134,8 @@ namespace MeldeVex.FDP.Driver {
 
     public override Progress Progress {
       get {
-        // _Step can reach 8, so progress here can pass 100 percent of the given 6 steps.
-        return new ProgressConnect(_Step, 6, "");
+        // Nine commands: the last is sent at step 8, and the connect's end fills the bar.
+        return new ProgressConnect(_Step, 9, "");
       }
     }
   }

@@ -173,6 +173,11 @@ namespace MeldeVex.FDP.GUI
 
         public string SerialNumber { get; set; }
 
+        /// <summary>
+        /// Firmware of the logger a live plot comes from; a file or upload brings its own.
+        /// </summary>
+        public string FWVersion { get; set; }
+
         public bool GraphForm { get; set; }
 
         public bool SaveAlowed { get; set; }
@@ -267,7 +272,8 @@ namespace MeldeVex.FDP.GUI
                         FileName = string.Format("{0} {1}.fdp", SerialNumber, featchedDataFromDevice.Time.ToString(" yyyyMMdd HHmmss"));
 
                         // update the FDPFile with soem special info ...
-                        _Header.Count = new uint[] { (uint)featchedDataFromDevice.Count, (uint)featchedDataFromDevice.Count };
+                        // Catalog.Count counts the values of both channels together.
+                        _Header.Count = new uint[] { (uint)featchedDataFromDevice.Count / 2, (uint)featchedDataFromDevice.Count / 2 };
                         _Header.Ch1InputRange = d.Ch1InputRange;
                         _Header.FWVersion = d.FullVersion;
                         _Header.SampleRate = (float)featchedDataFromDevice.SampleRate;
@@ -517,9 +523,17 @@ namespace MeldeVex.FDP.GUI
                 MessageBox.Show("Clip not available.\n Creating clip canceled", "Error creating clip", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                 return;
             }
+            FileSupport.FDPFileHeader header = _Header;
+            if (header.Count == null)
+            {
+                // A live plot has no header of its own: it is made from the plot and its logger.
+                uint readings = (uint)_Graph.GraphAreaChannel1.Series[0].Points.Count;
+                header = new FileSupport.FDPFileHeader { Count = new uint[] { readings, readings }, StartTime = PlotStartTime,
+                    SampleRate = SampleRate, Ch1InputRange = Channel1InputRange, SerialNumber = SerialNumber, FWVersion = FWVersion };
+            }
             // Builds a name of the form serial-yyyyMMdd-HHmmss.ff--to-yyyyMMdd-HHmmss.ff.csv, with
             // times to hundredths of a second.
-            dialog.FileName = String.Format("{0}{1}to{2}.csv", _Header.SerialNumber, sd.ToString("-yyyyMMdd-HHmmss.ff-"), ed.ToString("-yyyyMMdd-HHmmss.ff"));
+            dialog.FileName = String.Format("{0}{1}to{2}.csv", header.SerialNumber, sd.ToString("-yyyyMMdd-HHmmss.ff-"), ed.ToString("-yyyyMMdd-HHmmss.ff"));
             dialog.Title = "Select filename for clip export";
             dialog.Filter = "CSV files (*.CSV)|*.csv";
             // Opens in the remembered folder. The setting is saved only when the chosen folder
@@ -532,7 +546,7 @@ namespace MeldeVex.FDP.GUI
                     _Graph.GraphAreaChannel1.GetPoints(sd,ed),
                     _Graph.GraphAreaChannel2.GetPoints(sd,ed)
                 };
-                Data.ClipExport.Write(dialog.FileName, _Header, sd, v);
+                Data.ClipExport.Write(dialog.FileName, header, sd, v);
                 // The folder is remembered only after a confirmed export, so a cancelled dialog
                 // leaves it unchanged.
                 MessageBox.Show(this, string.Format("Clip exported to file '{0}'", new FileInfo(dialog.FileName).Name), "Clip Export", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

@@ -48,7 +48,6 @@ namespace MeldeVex.FDP.GUI
             graphPanel.CheckBoxViewMarker.CheckedChanged += delegate { if (ActivePlotter != null) ActivePlotter.ViewAxisGuide = graphPanel.CheckBoxViewMarker.Checked; };
             graphPanel.CheckBoxViewChannel1.CheckedChanged += delegate { if (ActivePlotter != null) ActivePlotter.ViewChannel1 = graphPanel.CheckBoxViewChannel1.Checked; };
             graphPanel.CheckBoxViewChannel2.CheckedChanged += delegate { if (ActivePlotter != null) ActivePlotter.ViewChannel2 = graphPanel.CheckBoxViewChannel2.Checked; };
-            MdiChildActivate += delegate { ShowPlotter(ActivePlotter); };
             UpdateControls();
         }
 
@@ -223,6 +222,7 @@ namespace MeldeVex.FDP.GUI
             _LivePlotter = NewPlotter();
             _LivePlotter.SampleRate = fdp.SampleRate;
             _LivePlotter.Channel1InputRange = fdp.Ch1InputRange;
+            _LivePlotter.FWVersion = fdp.FullVersion;
             _LivePlotter.Show();
             UpdateControls();
         }
@@ -259,6 +259,9 @@ namespace MeldeVex.FDP.GUI
             plotter.SerialNumber = _Handler.ConnectedFDP != null ? _Handler.ConnectedFDP.SerialNumber : "";
             plotter.IsAxisGuideUserEnabled = true;
             plotter.AxisGuideChanged += delegate { ShowPlotter(plotter); };
+            // Not MdiChildActivate: Mono raises it on a title click only for a child that holds no
+            // selectable control, and the graph is one.
+            plotter.Activated += delegate { ShowPlotter(plotter); };
             return plotter;
         }
 
