@@ -50,6 +50,7 @@ namespace MeldeVex.Core
 
         private static void LogException(string info, Exception ex)
         {
+            System.Diagnostics.Trace.WriteLine(FormatException(ex), info);
         }
 
         /// <summary>

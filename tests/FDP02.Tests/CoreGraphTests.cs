@@ -73,6 +73,30 @@ namespace FDP02.Tests
             }
         }
 
+        /// <summary>
+        /// With one of two areas shown, that area fills the graph, so its bitmap is the whole graph.
+        /// </summary>
+        [Fact]
+        public void Graph_VisibleAreaBitmapAndPrintBitmap()
+        {
+            using (Panel parent = new Panel { Size = new Size(400, 300) })
+            using (Graph graph = new Graph { Parent = parent })
+            using (UserControl header = new UserControl { Size = new Size(100, 20) })
+            {
+                GraphArea shown = AddArea(graph, 0, 1), hidden = new GraphArea(graph, "Channel2");
+                graph.ChartAreas.Add(hidden);
+                graph.VisibleGraphAreas = new[] { "Channel1" };
+                Assert.False(hidden.Visible);
+
+                using (Bitmap bitmap = graph.CreateBitmap(shown))
+                using (Bitmap print = Graph.CreatePrintBitmap(bitmap, header))
+                {
+                    Assert.Equal(graph.Size, bitmap.Size);
+                    Assert.Equal(graph.Width + 2, print.Width);
+                }
+            }
+        }
+
         private static MeldeVex.Core.Forms.TGraphBase FamilyA()
         {
             MeldeVex.Core.Forms.TGraphBase graph = new MeldeVex.Core.Forms.TGraphBase { Size = new Size(300, 200) };

@@ -21,7 +21,8 @@ namespace MeldeVex.Core.Forms
         private ProgressDelegate _Progress;
         private DoneDelegate _Done;
         /// <summary>
-        /// Set by ShowDialog, which also overwrites its Progress, MessageText and Done members.
+        /// Set by ShowDialog, which also overwrites its Progress, MessageText, Done, Style and
+        /// ButtonEnable members.
         /// </summary>
         private CustomProgressContext _Context;
         /// <summary>
@@ -280,6 +281,8 @@ namespace MeldeVex.Core.Forms
             _Context.Progress = new ProgressDelegate(InvokeProgress);
             _Context.MessageText = new TextDelegate(InvokeSetMessage);
             _Context.Done = new DoneDelegate(InvokeDone);
+            _Context.Style = new ProgressBarStyleDelegate(InvokeStyle);
+            _Context.ButtonEnable = new BoolDelegate(InvokeButtonEnable);
             WorkerThread = new System.Threading.Thread(Worker);
             WorkerThread.CurrentCulture = System.Threading.Thread.CurrentThread.CurrentCulture; // To pass decimal point to thread
             WorkerThread.CurrentUICulture = System.Threading.Thread.CurrentThread.CurrentUICulture;

@@ -795,8 +795,8 @@ namespace MeldeVex.Core.Forms
 
         /// <summary>
         /// When there is no header, the graph bitmap itself is returned, not a copy. With a header,
-        /// the graph is drawn 2 pixels below it on white. The width is the header width plus 2, so
-        /// a wider graph is cut off at the right.
+        /// the graph is drawn 2 pixels below it on white. The width is the wider of header and
+        /// graph plus 2.
         /// </summary>
         public static Bitmap CreatePrintBitmap(Bitmap graphBitmap, UserControl header)
         {
@@ -804,7 +804,7 @@ namespace MeldeVex.Core.Forms
             if (header != null)
             {
                 // Create header bitmap, capturing the control on the bitmap
-                printBitmap = new Bitmap(header.Width+2, header.Height + graphBitmap.Height + 2);
+                printBitmap = new Bitmap(Math.Max(header.Width, graphBitmap.Width)+2, header.Height + graphBitmap.Height + 2);
 
                 // The border is shown only for the capture and then restored, so the on-screen
                 // control is not changed.

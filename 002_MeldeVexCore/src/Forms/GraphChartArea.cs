@@ -271,7 +271,8 @@ namespace MeldeVex.Core.Forms
                         if (c is CheckBox)
                         {
                             c.AutoSize = h < r1.Height - 5;
-                            c.Width = 0;
+                            // Under Mono, sizing an AutoSize box invalidates the graph: endless repaints.
+                            if (!c.AutoSize) c.Width = 0;
                         }
                     }
                 }

@@ -106,6 +106,16 @@ namespace MeldeVex.Core.Forms
             base.OnPrePaint(e);
         }
 
+        protected override void OnPostPaint(System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs e)
+        {
+            if (e.ChartElement is GraphChartArea)
+            {
+                GraphChartArea ga = (GraphChartArea)e.ChartElement;
+                ga.OnPostPaint(e, PositionToPixels(ga.Position));
+            }
+            base.OnPostPaint(e);
+        }
+
         protected virtual void RescaleY() { }
 
 

@@ -122,6 +122,8 @@ namespace MeldeVex.Core.Forms.DataVisualization
 				// Layout runs before data binding so the areas have their final positions when
 				// bound.
 				_VisibleGraphAreas = value;
+				foreach (GraphArea chA in this.ChartAreas)
+					chA.Visible = Array.IndexOf(value, chA.Name) >= 0;
 				AreaLayout();
 
 				DataBind();
@@ -273,7 +275,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 
 			if (header != null)
 			{
-				b = new Bitmap(header.Width + 2, header.Height + graphBitmap.Height + 2);
+				b = new Bitmap(Math.Max(header.Width, graphBitmap.Width) + 2, header.Height + graphBitmap.Height + 2);
 
 				System.Windows.Forms.BorderStyle oldStyle = header.BorderStyle;
 				// The header is drawn with a single border for the print image and its own border
@@ -336,8 +338,8 @@ namespace MeldeVex.Core.Forms.DataVisualization
 			Bitmap bFull = this.CreateBitmap();
 			if (area.AreaControl != null)
 				r2 = new Rectangle(r.X, r.Y, r.Width + area.AreaControl.Width + 6, r.Height + 4);
-			// Clone throws if the rectangle reaches outside the full bitmap, for example when the
-			// area control extends past the control's width.
+			// Clone throws outside the full bitmap, so the crop is kept inside it.
+			r2.Intersect(new Rectangle(Point.Empty, bFull.Size));
 			Bitmap b = bFull.Clone (r2, bFull.PixelFormat);
 
 			Clipboard.SetImage(b);

@@ -17,6 +17,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
         {
             Text = "Axis";
             AutoValidate = AutoValidate.EnableAllowFocusChange;
+            ClientSize = new System.Drawing.Size(ClientSize.Width, _Panel.Height + panelCommon.Height);
             _Panel.Dock = DockStyle.Fill;
             Controls.Add(_Panel);
             _Panel.BringToFront();
