@@ -176,7 +176,7 @@ namespace FDP02.Tests
             cells = ExportClip(live);
             Assert.Equal(new[] { "02104711", Handler.ConnectedFDP.FullVersion, live.PlotStartTime.ToString(), (live.PlotData.Length / 2).ToString(), live.SampleRate.ToString() },
                 new[] { cells[2][2], cells[3][2], cells[6][2], cells[8][2], cells[9][2] });
-            Assert.NotEmpty(cells.Skip(1).Where(row => row[5] != ""));
+            Assert.Contains(cells.Skip(1), row => row[5] != "");
             _App.Run(delegate { live.Close(); });
         }
 
