@@ -712,14 +712,13 @@ namespace MeldeVex.FDP.Driver
         /// <param name="response">Received response</param>
         private void ProcessResponse(RequestConnect request, ResponseMessage response)
         {
-            // The flush after the baud change does not advance the command sequence.
-            if (response is ResponseFlush)
+            // The flush after the baud change does not advance the command sequence, but the
+            // command after the baud change waits for it, so that the flush cannot drop its reply.
+            bool baudReply = request.Command is SetBaud115200;
+            if (!(response is ResponseFlush))
             {
-                // Dummy for flush of port
-                return;
+                request.ResponseMessage = response;
             }
-
-            request.ResponseMessage = response;
 
             if (request.CommunicationError)
             {
@@ -727,6 +726,9 @@ namespace MeldeVex.FDP.Driver
                 _CurrentRequest = null;
                 return;
             }
+
+            if (baudReply && !request.Error)
+                return;
 
             BaseCommand command = request.NextCommand;
 
