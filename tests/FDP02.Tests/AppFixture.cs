@@ -72,6 +72,11 @@ namespace FDP02.Tests
             return Application.OpenForms.OfType<T>().FirstOrDefault();
         }
 
+        public static Form OpenForm(string text)
+        {
+            return Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Text == text);
+        }
+
         public void Dispose()
         {
             Run(delegate { Form.Close(); });

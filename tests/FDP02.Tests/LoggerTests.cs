@@ -28,6 +28,8 @@ namespace FDP02.Tests
 
         private Handler Handler { get { return _App.Form.Handler; } }
 
+        private PropertyGrid Grid { get { return AppFixture.Find<PropertyGrid>(AppFixture.Find<StatusPanel>(_App.Form)); } }
+
         /// <summary>
         /// Clicks a menu command without waiting, since it may open a modal dialog.
         /// </summary>
@@ -61,9 +63,8 @@ namespace FDP02.Tests
         private DevicePanel Disconnect()
         {
             DevicePanel devices = AppFixture.Find<DevicePanel>(_App.Form);
-            PropertyGrid grid = AppFixture.Find<PropertyGrid>(AppFixture.Find<StatusPanel>(_App.Form));
             _App.Run(delegate { devices.ButtonConnect.PerformClick(); });
-            _App.WaitFor(() => Handler.IsDisconnected && grid.SelectedObject == null);
+            _App.WaitFor(() => Handler.IsDisconnected && Grid.SelectedObject == null);
             return devices;
         }
 
@@ -72,8 +73,7 @@ namespace FDP02.Tests
         /// </summary>
         private void WaitForConnection(DevicePanel devices)
         {
-            PropertyGrid grid = AppFixture.Find<PropertyGrid>(AppFixture.Find<StatusPanel>(_App.Form));
-            _App.WaitFor(() => Handler.IsConnected && grid.SelectedObject == Handler.ConnectedFDP && devices.LabelStatus.Text != "Connected");
+            _App.WaitFor(() => Handler.IsConnected && Grid.SelectedObject == Handler.ConnectedFDP && devices.LabelStatus.Text != "Connected");
         }
 
         [Fact]
@@ -94,8 +94,7 @@ namespace FDP02.Tests
             string log = File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("FDP_STUB_DIR"), "logger.log"));
             Assert.Contains(string.Join("\n", new[] { "baud 115200", "echo off", "getmeasinfo -s", "serialno", "configmeas -s",
                 "measplan -s", "getdcin", "getcalibdate", "name -s" }.Select(c => "FDPLogger: " + c)), log);
-            PropertyGrid grid = AppFixture.Find<PropertyGrid>(AppFixture.Find<StatusPanel>(_App.Form));
-            Assert.Same(fdp, _App.Run(() => grid.SelectedObject));
+            Assert.Same(fdp, _App.Run(() => Grid.SelectedObject));
         }
 
         /// <summary>
@@ -132,15 +131,15 @@ namespace FDP02.Tests
                 PlotterTests.Click(graph, MouseButtons.Right, r.X + r.Width / 20, r.Y + 10);
             });
             _App.Form.BeginInvoke(new Action(plot.ExportClip));
-            _App.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "Select filename for clip export"));
+            _App.WaitFor(() => AppFixture.OpenForm("Select filename for clip export") != null);
             _App.Run(delegate
             {
-                Form dialog = Application.OpenForms.Cast<Form>().First(f => f.Text == "Select filename for clip export");
+                Form dialog = AppFixture.OpenForm("Select filename for clip export");
                 AppFixture.Find<ComboBox>(dialog, c => c.Text.EndsWith(".csv")).Text = file;
                 AppFixture.Find<Button>(dialog, b => b.Text.Replace("&", "") == "Save").PerformClick();
             });
-            _App.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "Clip Export"));
-            _App.Run(delegate { Application.OpenForms.Cast<Form>().First(f => f.Text == "Clip Export").Close(); });
+            _App.WaitFor(() => AppFixture.OpenForm("Clip Export") != null);
+            _App.Run(delegate { AppFixture.OpenForm("Clip Export").Close(); });
             string sep = System.Globalization.CultureInfo.CurrentCulture.TextInfo.ListSeparator;
             string[][] cells = File.ReadAllLines(file).Select(l => l.Split(new[] { sep }, StringSplitOptions.None)).ToArray();
             File.Delete(file);
@@ -253,12 +252,12 @@ namespace FDP02.Tests
             try
             {
                 Menu("Refresh measurement info");
-                _App.WaitFor(() => Application.OpenForms.Cast<Form>().Any(f => f.Text == "Communication error"));
+                _App.WaitFor(() => AppFixture.OpenForm("Communication error") != null);
             }
             finally
             {
                 File.Delete(mute);
-                _App.Run(delegate { Application.OpenForms.Cast<Form>().First(f => f.Text == "Communication error").Close(); });
+                _App.Run(delegate { AppFixture.OpenForm("Communication error").Close(); });
                 // Status polling ends with the error; the next test connects afresh.
                 Disconnect();
             }
