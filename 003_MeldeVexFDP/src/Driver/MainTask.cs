@@ -880,7 +880,9 @@ namespace MeldeVex.FDP.Driver
                 return;
             }
 
-            if (request.Command is SetBaud115200) // setbaud115200
+            // Only the baud change's transmit comes back here. Its reply may already have been
+            // handled and moved the sequence on to echo off, which then waits for the flush below.
+            if (request.Command is SetBaud115200 || request.Command is EchoOff) // setbaud115200
             {
 
                 // The instrument is given 1000 ms to switch speed before the port itself changes
