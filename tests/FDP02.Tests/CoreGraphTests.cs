@@ -94,6 +94,9 @@ namespace FDP02.Tests
                     Assert.Equal(graph.Size, bitmap.Size);
                     Assert.Equal(graph.Width + 2, print.Width);
                 }
+
+                graph.VisibleGraphAreas = null;
+                Assert.True(hidden.Visible);
             }
         }
 

@@ -123,7 +123,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 				// bound.
 				_VisibleGraphAreas = value;
 				foreach (GraphArea chA in this.ChartAreas)
-					chA.Visible = Array.IndexOf(value, chA.Name) >= 0;
+					chA.Visible = value == null || Array.IndexOf(value, chA.Name) >= 0;
 				AreaLayout();
 
 				DataBind();
