@@ -23,7 +23,8 @@ namespace MeldeVex.Core
             double avgOfSos = sos / source.Count();
 
             // Population deviation, e.g. {2,4}: avg 3, mean square 10, sqrt(10-9)=1.
-            return System.Math.Sqrt(avgOfSos - System.Math.Pow(avg, 2));
+            // Rounding can leave equal values a tiny negative variance, which counts as zero.
+            return System.Math.Sqrt(System.Math.Max(0, avgOfSos - System.Math.Pow(avg, 2)));
         }
     }
 }

@@ -15,10 +15,12 @@ namespace MeldeVex.Core
         /// <returns>Rounded value</returns>
         public static double RoundUp(this double value, int digits)
         {
-            // Adds half a step before rounding, so RoundUp(1.21, 1) gives Round(1.26, 1) = 1.3.
+            // Rounds to the digits and adds a step when that went down, so RoundUp(1.21, 1) gives
+            // 1.3 and RoundUp(3, 0) stays 3.
             double m = Math.Pow(10, -digits);
+            double r = Math.Round(value, digits);
 
-            return Math.Round(value + m / 2, digits);
+            return r < value ? Math.Round(r + m, digits) : r;
         }
 
         /// <summary>
@@ -29,11 +31,12 @@ namespace MeldeVex.Core
         /// <returns>Rounded value</returns>
         public static double RoundDown(this double value, int digits)
         {
-            // Subtracts half a step before rounding, so RoundDown(1.29, 1) gives Round(1.24, 1) =
-            // 1.2.
+            // Rounds to the digits and takes a step off when that went up, so RoundDown(1.29, 1)
+            // gives 1.2 and RoundDown(3, 0) stays 3.
             double m = Math.Pow(10, -digits);
+            double r = Math.Round(value, digits);
 
-            return Math.Round(value - m / 2, digits);
+            return r > value ? Math.Round(r - m, digits) : r;
         }
     }
 }
