@@ -4,7 +4,7 @@
  * "USB Serial Port (<port>)" with <port> taken from the environment variable FDP_STUB_PORT (the
  * stand-in logger's port), and whose manufacturer is "FTDI". Without FDP_STUB_PORT no device is
  * present. Strings are handed out as UTF-8, which is what Mono's CharSet.Auto reads on Linux.
- * Device-list handles are small numbers, because the caller takes IntPtr.ToInt32() of them.
+ * Device-list handles are small numbers.
  *
  * Build: gcc -shared -fPIC -O2 -o libsetupapi.so setupapi.c
  * Mono finds it for DllImport("setupapi.dll") as libsetupapi.so on LD_LIBRARY_PATH.

@@ -193,7 +193,7 @@ namespace MeldeVex.Core.WinAPI
 
             // SetupDiGetClassDevs returns INVALID_HANDLE_VALUE on failure; then nothing is
             // allocated and the method falls through to return false.
-            if (hDevInfo.ToInt32() != INVALID_HANDLE_VALUE) //if the returned value is valid
+            if (hDevInfo.ToInt64() != INVALID_HANDLE_VALUE) //if the returned value is valid
             {
 
                 // One buffer is reused for every read and freed on both the match exit and the
