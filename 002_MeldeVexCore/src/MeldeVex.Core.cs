@@ -702,8 +702,8 @@ namespace MeldeVex.Core.GUI
 
         /// <summary>
         /// The four Enable and four Show properties are auto-properties, so each starts false. They
-        /// are read only once, in the Load handler, so they must be set before the control loads;
-        /// later changes don't reach the buttons.
+        /// are read in the Load handler, so they must be set before the control loads; later
+        /// changes reach only View, on the next selection.
         /// </summary>
         [System.ComponentModel.Category("Layout"),
          Browsable(true),
@@ -943,7 +943,7 @@ namespace MeldeVex.Core.GUI
         /// <summary>
         /// A cleared selection disables View, Edit and Delete. A real selection asks the host
         /// separately about Delete and Edit, each with fresh arguments so one answer can't leak
-        /// into the other, and leaves View's enabled state as it is.
+        /// into the other, and gives View back its EnableViewButton state.
         /// </summary>
         private void listData_SelectedIndexChanged(object sender, EventArgs e)
         {
@@ -956,6 +956,7 @@ namespace MeldeVex.Core.GUI
             else
             {
                 OnListSelectedIndexChanged(sender, e);
+                btnView.Enabled = EnableViewButton;
                 AskAllowedEventArgs arg = new AskAllowedEventArgs();
                 OnAskDeleteAllowed(arg);
                 btnDelete.Enabled = arg.Allowed;

@@ -151,13 +151,17 @@ namespace FDP02.Tests
         }
 
         [Fact]
-        public void TimePeriod_SpanAndText()
+        public void TimePeriodAndMath_SpanTextRoundingDeviation()
         {
             DateTime start = new DateTime(2024, 1, 1, 10, 0, 0);
 
             Assert.Equal(TimeSpan.FromDays(1), new TimePeriod(start, start.AddDays(1)).TimeSpan);
             Assert.Contains(" - ", new TimePeriod(start, start.AddDays(1)).ToString());
             Assert.DoesNotContain(" - ", new TimePeriod(start, start).ToString());
+
+            Assert.Equal(new[] { 3, 1.1, 1.3, 3, 1.1, 1.2 },
+                new[] { 3.0.RoundUp(0), 1.1.RoundUp(1), 1.21.RoundUp(1), 3.0.RoundDown(0), 1.1.RoundDown(1), 1.29.RoundDown(1) });
+            Assert.Equal(0.0, new[] { 0.1, 0.1, 0.1 }.SDev());
         }
 
         [Fact]
@@ -167,16 +171,17 @@ namespace FDP02.Tests
             {
                 box.AddFormattedText("a\nb");
                 box.AddFormattedText("5 €9", ExtRichTextBox.Bold);
+                box.AddFormattedText(@" C:\new {x}");
                 box.Commit();
 
-                Assert.Equal("a\nb5 €9", box.Text);
+                Assert.Equal("a\nb5 €9 C:\\new {x}", box.Text);
             }
         }
 
         [Fact]
         public void ListButtonControl_AsksHostForDeleteAndEdit()
         {
-            using (ListButtonControl control = new ListButtonControl())
+            using (ListButtonControl control = new ListButtonControl { EnableViewButton = true })
             {
                 control.AskDeleteAllowed += (s, e) => e.Allowed = false;
                 control.AskEditAllowed += (s, e) => { };
@@ -188,6 +193,28 @@ namespace FDP02.Tests
 
                 control.List.SelectedIndex = -1;
                 Assert.False(control.btnEdit.Enabled || control.btnView.Enabled);
+                control.List.SelectedIndex = 0;
+                Assert.True(control.btnView.Enabled);
+            }
+        }
+
+        private class Combo : ComboBoxImage
+        {
+            public void Draw(System.Drawing.Graphics g)
+            {
+                OnDrawItem(new System.Windows.Forms.DrawItemEventArgs(g, Font, new System.Drawing.Rectangle(0, 0, 50, 16), 0, System.Windows.Forms.DrawItemState.None));
+            }
+        }
+
+        [Fact]
+        public void ComboBoxImage_DrawsItemWithoutImageList()
+        {
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(50, 16))
+            using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
+            using (Combo combo = new Combo())
+            {
+                combo.Items.Add(new ComboBoxImageItem(1, "one", 0));
+                combo.Draw(g);
             }
         }
 

@@ -122,8 +122,7 @@ namespace MeldeVex.Core.Forms
             _ButtonEnable = new BoolDelegate(SetButtonEnabled);
             _MessageText = new TextDelegate(SetMessageText);
             _Progress = new ProgressDelegate(SetProgress);
-            // Default result, so closing through the OK path reports OK unless Cancel or Done
-            // changes it.
+            // Default result; .NET's ShowDialog resets it to None, so ButtonOkClicked sets OK again.
             DialogResult = System.Windows.Forms.DialogResult.OK;
         }
 
@@ -224,6 +223,8 @@ namespace MeldeVex.Core.Forms
 
         protected virtual void ButtonOkClicked(Object sender, EventArgs e)
         {
+            // Set before Close so ShowDialog returns OK.
+            DialogResult = System.Windows.Forms.DialogResult.OK;
             Close();
         }
 

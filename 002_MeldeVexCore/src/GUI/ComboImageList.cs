@@ -29,10 +29,10 @@ namespace MeldeVex.Core.GUI
             ea.DrawFocusRectangle();
 
             ComboBoxImageItem item;
-            // This line runs outside the try, so drawing throws NullReferenceException when
-            // ImageList has not been set.
-            Size imageSize = imageList.ImageSize;
+            // Without an ImageList, image items fail to draw in the try and fall back to text.
+            Size imageSize = imageList != null ? imageList.ImageSize : Size.Empty;
             Rectangle bounds = ea.Bounds;
+            SolidBrush brush = new SolidBrush(ea.ForeColor);
 
             try
             {
@@ -45,13 +45,13 @@ namespace MeldeVex.Core.GUI
                     // image.
                     imageList.Draw(ea.Graphics, bounds.Left, bounds.Top, item.ImageIndex);
                     ea.Graphics.DrawString(item.Text, ea.Font,
-                       new SolidBrush(ea.ForeColor),
+                       brush,
                        bounds.Left + imageSize.Width, bounds.Top);
                 }
                 else
                 {
                     ea.Graphics.DrawString(item.Text, ea.Font,
-                       new SolidBrush(ea.ForeColor),
+                       brush,
                        bounds.Left, bounds.Top);
                 }
             }
@@ -62,16 +62,17 @@ namespace MeldeVex.Core.GUI
                 if (ea.Index != -1)
                 {
                     ea.Graphics.DrawString(Items[ea.Index].ToString(), ea.Font,
-                       new SolidBrush(ea.ForeColor),
+                       brush,
                        bounds.Left, bounds.Top);
                 }
                 else
                 {
                     ea.Graphics.DrawString(this.Text, ea.Font,
-                       new SolidBrush(ea.ForeColor),
+                       brush,
                        bounds.Left, bounds.Top);
                 }
             }
+            brush.Dispose();
             base.OnDrawItem(ea);
         }
     }

@@ -56,8 +56,9 @@ namespace MeldeVex.Core.GUI
         }
         /// <summary>
         /// Takes the first binding of the Text property and requires its DataSource to be a
-        /// BindingSource over a DataTable; the bound column's MaxLength becomes the text box limit,
-        /// and any other source type throws InvalidCastException.
+        /// BindingSource over a DataTable; the bound column's MaxLength becomes the text box limit
+        /// (a column without one, -1, leaves the limit as it is), and any other source type throws
+        /// InvalidCastException.
         /// </summary>
         public static void SetMaxLengthFromBinding(TextBox textBox)
         {
@@ -65,7 +66,9 @@ namespace MeldeVex.Core.GUI
                 if (b.PropertyName == "Text")
                 {
                     DataTable table = (DataTable)((BindingSource)b.DataSource).DataSource;
-                    textBox.MaxLength = table.Columns[b.BindingMemberInfo.BindingMember].MaxLength;
+                    int maxLength = table.Columns[b.BindingMemberInfo.BindingMember].MaxLength;
+                    if (maxLength >= 0)
+                        textBox.MaxLength = maxLength;
                     break;
                 }
         }
@@ -134,6 +137,7 @@ namespace MeldeVex.Core.GUI
 
             e.Graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
             e.Graphics.DrawImage(bmp, pos, new Rectangle(0, 0, bmp.Width, bmp.Height), GraphicsUnit.Pixel);
+            bmp.Dispose();
             // Another page is requested while bitmaps remain.
             e.HasMorePages = PrintImagePages.Count > 0;
         }

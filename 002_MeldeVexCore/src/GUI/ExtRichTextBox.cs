@@ -56,6 +56,8 @@ namespace MeldeVex.Core.GUI
         /// <param name="style">Style such as bold, italic, blue, or green</param>
         public void AddFormattedText(string text, string style)
         {
+            // Backslashes and braces are escaped so they show as text, not as RTF.
+            text = text.Replace(@"\", @"\\").Replace("{", @"\{").Replace("}", @"\}");
             // Text without a newline is kept whole. Otherwise each line but the last ends in
             // \par: "a\nb" gives "a\par b".
             var plainText = text.Contains('\n') ? "" : text;
