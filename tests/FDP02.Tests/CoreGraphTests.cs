@@ -45,7 +45,8 @@ namespace FDP02.Tests
         }
 
         /// <summary>
-        /// Types new limits and presses Enter (the dialog's AcceptButton) while the dialog is shown.
+        /// Types new limits and presses Enter (the dialog's AcceptButton) while the dialog is shown;
+        /// a manual grid interval that does not parse keeps the dialog open.
         /// </summary>
         [Fact]
         public void GraphAxisEditDialog_OkAppliesRange()
@@ -55,9 +56,16 @@ namespace FDP02.Tests
             {
                 GraphAxis y = AddArea(graph, 0, 10).AxisY;
                 object changed = null;
+                bool refused = false;
                 dialog.AxisChanged += (s, e) => changed = s;
                 dialog.Shown += (s, e) =>
                 {
+                    ((CheckBox)dialog.Controls.Find("checkBoxAutoGrid", true)[0]).Checked = false;
+                    Control interval = dialog.Controls.Find("textBoxInterval", true)[0];
+                    interval.Text = "x";
+                    ((Button)dialog.AcceptButton).PerformClick();
+                    refused = dialog.DialogResult == DialogResult.None && changed == null;
+                    interval.Text = "2";
                     foreach (string box in new[] { "textBoxMinimum", "textBoxMaximum" })
                     {
                         Control text = dialog.Controls.Find(box, true)[0];
@@ -68,8 +76,9 @@ namespace FDP02.Tests
                 };
 
                 Assert.Equal(DialogResult.OK, dialog.ShowDialog(y));
+                Assert.True(refused);
                 Assert.Same(y, changed);
-                Assert.Equal(new[] { -1.0, 5.0 }, new[] { y.Minimum, y.Maximum });
+                Assert.Equal(new[] { -1.0, 5.0, 2.0 }, new[] { y.Minimum, y.Maximum, y.Interval });
             }
         }
 
@@ -100,9 +109,22 @@ namespace FDP02.Tests
             }
         }
 
+        /// <summary>
+        /// Lets a test end a drag: the release that the zoom state machine sees while a selection
+        /// is being defined.
+        /// </summary>
+        private class SelectingGraph : MeldeVex.Core.Forms.TGraphBase
+        {
+            public void Release()
+            {
+                ZoomState = ZoomStateType.Defining;
+                OnMouseUp(new MouseEventArgs(MouseButtons.None, 0, 0, 0, 0));
+            }
+        }
+
         private static MeldeVex.Core.Forms.TGraphBase FamilyA()
         {
-            MeldeVex.Core.Forms.TGraphBase graph = new MeldeVex.Core.Forms.TGraphBase { Size = new Size(300, 200) };
+            MeldeVex.Core.Forms.TGraphBase graph = new SelectingGraph { Size = new Size(300, 200) };
             MeldeVex.Core.Forms.GraphChartArea area = new MeldeVex.Core.Forms.GraphChartArea("Channel1") { Graph = graph };
             graph.ChartAreas.Add(area);
             area.AxisX.Minimum = new DateTime(2024, 3, 1).ToOADate();
@@ -124,6 +146,17 @@ namespace FDP02.Tests
 
                 graph.ZoomReset();
                 Assert.False(graph.IsZoomed());
+
+                // A right-to-left drag is reordered in every area, not only the first.
+                graph.ChartAreas.Add(new MeldeVex.Core.Forms.GraphChartArea("Channel2") { Graph = graph });
+                double early = start.ToOADate(), late = start.AddHours(6).ToOADate();
+                foreach (var area in graph.ChartAreas)
+                {
+                    area.CursorX.SelectionStart = late;
+                    area.CursorX.SelectionEnd = area.CursorX.Position = early;
+                }
+                ((SelectingGraph)graph).Release();
+                Assert.All(graph.ChartAreas, a => Assert.Equal(new[] { early, late }, new[] { a.CursorX.SelectionStart, a.CursorX.SelectionEnd }));
             }
         }
 

@@ -408,15 +408,17 @@ namespace MeldeVex.Core.Forms
                         ZoomState = ZoomStateType.Defined;
 
                         // Reorders a right-to-left drag so the start is the earlier value and the
-                        // cursor position sits on the later edge. Every chart area is updated, and
-                        // the labels are then refreshed through the null-args path.
+                        // cursor position sits on the later edge. Every chart area is updated from
+                        // the values read before the first one is swapped, and the labels are then
+                        // refreshed through the null-args path.
                         if (_SwapReversed && ChartArea.CursorX.SelectionEnd < ChartArea.CursorX.SelectionStart)
                         {
+                            double start = ChartArea.CursorX.SelectionStart, position = ChartArea.CursorX.Position;
                             foreach (GraphChartArea chart in ChartAreas)
                             {
-                                chart.CursorX.SelectionEnd = ChartArea.CursorX.SelectionStart;
-                                chart.CursorX.SelectionStart = ChartArea.CursorX.Position;
-                                chart.CursorX.Position = ChartArea.CursorX.SelectionEnd;
+                                chart.CursorX.SelectionEnd = start;
+                                chart.CursorX.SelectionStart = position;
+                                chart.CursorX.Position = start;
                             }
                             this.Graph_CursorPositionChanged(ChartArea, null);
                         }
@@ -775,6 +777,8 @@ namespace MeldeVex.Core.Forms
             set
             {
                 // When DataSource has changed then attach the Graph to listen to the ListChangedEvent
+                if (base.DataSource is BindingSource)
+                    ((BindingSource)base.DataSource).ListChanged -= Graph_ListChanged;
                 base.DataSource = value;
                 // Setting null does not rebind. A BindingSource triggers a rebind on every list
                 // change.
@@ -814,10 +818,11 @@ namespace MeldeVex.Core.Forms
                 header.BorderStyle = original;
 
                 // Combine the two bitmaps into a printable component.
-                Graphics newGraphics = Graphics.FromImage(printBitmap);
-                newGraphics.FillRectangle(Brushes.White, new Rectangle(0, header.Height, printBitmap.Width, printBitmap.Height - header.Height));
-                newGraphics.DrawImage(graphBitmap, 0, header.Height + 2);
-           
+                using (Graphics newGraphics = Graphics.FromImage(printBitmap))
+                {
+                    newGraphics.FillRectangle(Brushes.White, new Rectangle(0, header.Height, printBitmap.Width, printBitmap.Height - header.Height));
+                    newGraphics.DrawImage(graphBitmap, 0, header.Height + 2);
+                }
             }
 
             return printBitmap;
@@ -878,6 +883,12 @@ namespace MeldeVex.Core.Forms
             Bitmap bitmap = new Bitmap(memStream);
 
             Bitmap printBitmap = CreatePrintBitmap(bitmap, header);
+            // The clipboard holds printBitmap; the graph bitmap is released when it is not that one.
+            if (printBitmap != bitmap)
+            {
+                bitmap.Dispose();
+                memStream.Dispose();
+            }
 
             Clipboard.SetDataObject(printBitmap);
             _SaveOngoing = false;

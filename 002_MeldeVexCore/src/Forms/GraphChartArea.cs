@@ -81,7 +81,8 @@ namespace MeldeVex.Core.Forms
         protected void EndClipRegion(Graphics g)
         {
             // Resets the clip to that of a fresh Graphics covering the whole graph control.
-            g.SetClip(Graph.CreateGraphics());
+            using (Graphics full = Graph.CreateGraphics())
+                g.SetClip(full);
         }
 
 
@@ -245,13 +246,13 @@ namespace MeldeVex.Core.Forms
         {
             Graphics g = e.ChartGraphics.Graphics;
             bool right = true;
-            g.DrawRectangle(new Pen(Brushes.LightGray, 1f), Graph.PositionToPixels(this.Position));
+            g.DrawRectangle(Pens.LightGray, Graph.PositionToPixels(this.Position));
 
             // r1 is the strip from the right edge of r to the graph width less RightPixelMargin;
             // when it has no width, the controls get an extra 8-pixel indent and no frame.
             Rectangle r1 = new Rectangle(r.X + r.Width, r.Y, Graph.Width - (r.X + r.Width) - RightPixelMargin, r.Height);
             if (r1.Width > 0)
-                g.DrawRectangle(new Pen(Brushes.LightGray, 1f), r1);
+                g.DrawRectangle(Pens.LightGray, r1);
             else right = false;
 
             int h = 0;

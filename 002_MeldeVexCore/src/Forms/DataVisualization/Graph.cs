@@ -284,11 +284,13 @@ namespace MeldeVex.Core.Forms.DataVisualization
 				header.DrawToBitmap(b, new Rectangle(new Point(0, 0), header.Size));
 				header.BorderStyle = oldStyle;
 
-				Graphics g = Graphics.FromImage(b);
-				// Fills the area below the header white so the 2 pixel gap and any width beyond
-				// the graph do not stay transparent.
-				g.FillRectangle(Brushes.White, new Rectangle(0, header.Height, b.Width, b.Height - header.Height));
-				g.DrawImage(graphBitmap, 0, header.Height + 2);
+				using (Graphics g = Graphics.FromImage(b))
+				{
+					// Fills the area below the header white so the 2 pixel gap and any width
+					// beyond the graph do not stay transparent.
+					g.FillRectangle(Brushes.White, new Rectangle(0, header.Height, b.Width, b.Height - header.Height));
+					g.DrawImage(graphBitmap, 0, header.Height + 2);
+				}
 			}
 
 			return b;
@@ -341,6 +343,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 			// Clone throws outside the full bitmap, so the crop is kept inside it.
 			r2.Intersect(new Rectangle(Point.Empty, bFull.Size));
 			Bitmap b = bFull.Clone (r2, bFull.PixelFormat);
+			bFull.Dispose();
 
 			Clipboard.SetImage(b);
 
@@ -371,7 +374,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 			{
 				GraphArea area = e.ChartElement as GraphArea;
 
-				Pen border = new Pen (Brushes.LightGray, 1);
+				Pen border = Pens.LightGray;
 				Rectangle areaRect = PositionToPixels(area.Position);
 				g.DrawRectangle(border, PositionToPixels(area.Position));
 
@@ -380,7 +383,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 				Rectangle extraRect = new Rectangle (areaRect.X + areaRect.Width, areaRect.Y, this.Width - (areaRect.X + areaRect.Width), areaRect.Height);
 				if (extraRect.Width > 0)
 				{
-					Pen border2 = new Pen (Brushes.LightGray, 1);
+					Pen border2 = Pens.LightGray;
 					g.DrawRectangle(border2, extraRect);
 				}
 			}
@@ -505,7 +508,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 		}
 
 		#region Graph axis
-		private GraphAxisEditDialog _GraphAxisDialog = new GraphAxisEditDialog ();
+		private GraphAxisEditDialog _GraphAxisDialog;
 		private GraphAxis _CursorAxis = null;
 		private GraphArea _CursorChartArea = null;
 
@@ -657,6 +660,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 			if (disposing && (components != null))
 			{
 				components.Dispose();
+				_GraphAxisDialog.Dispose();
 			}
 			base.Dispose(disposing);
 		}

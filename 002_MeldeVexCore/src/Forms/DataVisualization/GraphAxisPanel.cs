@@ -110,8 +110,11 @@ namespace MeldeVex.Core.Forms.DataVisualization
             // Leaving the panel is blocked unless one of two cases holds. Either auto scaling is
             // on and both crossing and grid interval parsed, or min and max both parsed with max
             // above min, and both above zero when logarithmic. Example: log with min 0, max 10 is
-            // refused even though the text boxes accept 0.
+            // refused even though the text boxes accept 0. A manual crossing or grid interval
+            // must parse in either case.
             e.Cancel = !(
+                (checkBoxAutoCrossing.Checked || _Crossing.HasValue) &&
+                (checkBoxAutoMajorGrid.Checked || _MajorGridInterval.HasValue) && (
                 (_Crossing.HasValue && _MajorGridInterval.HasValue && checkBoxAuto.Checked) ||
                 (_Maximum.HasValue &&
                 _Minimum.HasValue &&
@@ -119,7 +122,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
                 (checkBoxLog.Checked == false ||
                 (checkBoxLog.Checked &&
                     _Maximum.HasValue && _Maximum.Value > 0 &&
-                    _Minimum.HasValue && _Minimum.Value > 0))));
+                    _Minimum.HasValue && _Minimum.Value > 0)))));
         }
 
         void checkBoxLog_CheckedChanged(object sender, EventArgs e)
@@ -339,8 +342,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
             }
 
             _Axis.AutoScaleCrossing = checkBoxAutoCrossing.Checked;
-            // _Crossing.Value throws when the crossing text did not parse and auto crossing is
-            // off.
+            // Validating makes sure a manual crossing parsed.
             _Axis.Crossing = _Axis.AutoScaleCrossing ? double.NaN : _Crossing.Value;
 
             _Axis.AutoScaleMajorGrid = checkBoxAutoMajorGrid.Checked;
@@ -355,9 +357,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
             else
             {
                 _Axis.AutoScaleMajorGrid = false;
-                // _MajorGridInterval.Value throws when the interval text did not parse and auto
-                // grid is off; the Validating check does not require a parsed interval in manual
-                // range mode.
+                // Validating makes sure a manual interval parsed.
                 _Axis.MajorGrid.Interval = _MajorGridInterval.Value;
                 _Axis.Interval = _MajorGridInterval.Value;
             }
