@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 using MeldeVex.FDP.Data;
@@ -37,13 +38,16 @@ namespace FDP02.Tests
             Write102();
             FileSupport file = new FileSupport();
 
-            Assert.True(file.Read(_File));
+            // Another program holds the file open for reading only.
+            using (new FileStream(_File, FileMode.Open, FileAccess.Read, FileShare.Read))
+                Assert.True(file.Read(_File));
 
             Assert.Equal(25.0f, file.Header.Ch1InputRange);
             Assert.Equal("FDP-02 version 1.05 18.12.2026", file.Header.FWVersion);
             Assert.Equal("Hall 2", file.Header.Location);
             Assert.Equal("North wall", file.Header.Description);
             Assert.Equal("12345678", file.Header.SerialNumber);
+            Assert.Equal("", new FDPProperties("FDP-02", "FDP-02 version 1.05", "ttyFDP0").FWDate);
         }
 
         [Fact]
@@ -114,6 +118,13 @@ namespace FDP02.Tests
             Assert.Equal(13, lines.Length);
             Assert.Equal(string.Join(sep, "", "Logger serial no.", "12345678", "",
                 start.AddSeconds(0.5).ToString("dd-MM-yyyy HH:mm:ss.ff"), "-0.25000000", "3.50000000", ""), lines[2]);
+
+            // 25 days at 0.1 Hz: the last reading is more than 2^31 ms after the start.
+            double[] readings = new double[216000];
+            header.Count = new uint[] { 216000, 216000 };
+            header.SampleRate = 0.1f;
+            Assert.True(ClipExport.Write(_File, header, start, new[] { readings, readings }));
+            Assert.Equal(start.AddSeconds(2159990).ToString("dd-MM-yyyy HH:mm:ss.ff"), File.ReadLines(_File).Last().Split(new[] { sep }, StringSplitOptions.None)[4]);
         }
     }
 }

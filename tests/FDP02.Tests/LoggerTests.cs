@@ -95,6 +95,9 @@ namespace FDP02.Tests
             Assert.Contains(string.Join("\n", new[] { "baud 115200", "echo off", "getmeasinfo -s", "serialno", "configmeas -s",
                 "measplan -s", "getdcin", "getcalibdate", "name -s" }.Select(c => "FDPLogger: " + c)), log);
             Assert.Same(fdp, _App.Run(() => Grid.SelectedObject));
+            // Tile view shows a sub-item's text only where its column exists.
+            ListView list = AppFixture.Find<DevicePanel>(_App.Form).DeviceListView;
+            Assert.True(_App.Run(() => list.Columns.Count >= list.Items[0].SubItems.Count));
         }
 
         /// <summary>
@@ -264,7 +267,7 @@ namespace FDP02.Tests
         }
 
         /// <summary>
-        /// FileSupport reads a stored 0 back as 2^-127.
+        /// Compares floats read back from a file to within 1e-30.
         /// </summary>
         private class FloatComparer : System.Collections.Generic.IEqualityComparer<float>
         {

@@ -62,6 +62,27 @@ namespace FDP02.Tests
             Assert.Equal(Start, again.PlotStartTime);
             Assert.Equal(10f, again.SampleRate);
             Assert.Equal(Path.GetDirectoryName(_Saved), UserSettings.Instance.FileFolder);
+
+            FDPGraph graph = AppFixture.Find<FDPGraph>(again);
+            _App.Run(delegate { graph.ShowAll(); });
+            Assert.Equal(new[] { Start.ToOADate(), Start.AddSeconds(Readings / 10).ToOADate() },
+                _App.Run(() => new[] { graph.GraphAreaChannel1.AxisX.Minimum, graph.GraphAreaChannel1.AxisX.Maximum }));
+        }
+
+        [Fact]
+        public void GraphWithoutFile_TakesBoundPairsAndLivePoints()
+        {
+            object[] first = { new object[] { Start, 0.5 }, new object[] { Start.AddSeconds(1), 0.75 } };
+            object[] second = { new object[] { Start, 1.5 } };
+            FormPlotter plot = _App.Run(() => new FormPlotter { DataSource = new object[][] { first, first } });
+            Assert.Equal(new[] { 0.5f, 0.0005f, 0.75f, 0.00075f }, _App.Run(() => plot.PlotData));
+            _App.Run(delegate { plot.DataSource = new object[][] { second, second }; });
+            Assert.Equal(new[] { 1.5f, 0.0015f }, _App.Run(() => plot.PlotData));
+
+            // No visible span set: the live window is 10 s wide and scrolls with the 101st point.
+            FDPGraph graph = _App.Run(() => new FDPGraph { SampleRate = 10, StartTime = Start });
+            _App.Run(delegate { for (int i = 0; i <= Readings; i++) graph.GraphAreaChannel1.AddLivePoint(1); });
+            Assert.Equal(Start.AddSeconds(0.1).ToOADate(), _App.Run(() => graph.GraphAreaChannel1.AxisX.Minimum));
         }
 
         [Theory]

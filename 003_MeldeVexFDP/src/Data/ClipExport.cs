@@ -121,7 +121,7 @@ namespace MeldeVex.FDP.Data {
             } else if (i > 0 && col == FDP_EXP_DATE_TIME) {
               // Row 1 is the first reading at startTime; for example at 10 per second row 11 is
               // one second later.
-              DateTime dt = (startTime + new TimeSpan(0, 0, 0, 0, (int)(1000 * (i - 1) / header.SampleRate)));
+              DateTime dt = (startTime + new TimeSpan((long)((i - 1) * (double)(1000 / header.SampleRate)) * TimeSpan.TicksPerMillisecond));
               csvstring += dt.ToString("dd-MM-yyyy HH:mm:ss.ff");
             } else if (i < FDP_EXP_NUMBER_OF_ROWS)
               csvstring += _ExportHeader[i][(int)col];

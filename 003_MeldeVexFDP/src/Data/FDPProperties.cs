@@ -26,8 +26,8 @@ namespace MeldeVex.FDP.Data
 
 			// The date is the text after the version and one following character, up to the next
 			// double quote; e.g. version 1.2 followed by "x 2015" gives 2015 when the quote ends
-			// there. Strings under four characters give an empty date.
-			this.FWDate = (fullVersion.Length < 4) ? "" : fullVersion.Substring(fullVersion.IndexOf(Version) + Version.Length + 1).Split('"')[0];
+			// there. Strings under four characters, or ending with the version, give an empty date.
+			this.FWDate = (fullVersion.Length < 4) ? "" : fullVersion.Substring(Math.Min(fullVersion.Length, fullVersion.IndexOf(Version) + Version.Length + 1)).Split('"')[0];
 
 			// A new instance always starts disconnected.
 			Connected = false;

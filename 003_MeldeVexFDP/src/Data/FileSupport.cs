@@ -328,7 +328,7 @@ namespace MeldeVex.FDP.Data
         /// </summary>
         unsafe public bool Read(string fileName)
         {
-            var stream = new FileStream(fileName, FileMode.Open);
+            var stream = new FileStream(fileName, FileMode.Open, FileAccess.Read);
             var reader = new BinaryReader(stream);
             byte[] buffer;
 
@@ -437,8 +437,8 @@ namespace MeldeVex.FDP.Data
         /// <summary>
         /// Decodes four little-endian bytes at offset as an IEEE single by hand: bit 31 is the
         /// sign, bits 30..23 the exponent biased by 127, bits 22..0 the fraction with an implied
-        /// leading 1. Zero, denormals, infinity and NaN all go through the same normal-number
-        /// formula.
+        /// leading 1. Exponent 0 (zero and denormals) has no implied 1 and the exponent -126;
+        /// exponent 255 is infinity or NaN.
         /// </summary>
         public static float GetByteValue(byte[] data, int offset)
         {
@@ -471,7 +471,8 @@ namespace MeldeVex.FDP.Data
             // Example: bytes 00 00 C0 3F give exponent byte 0x7F, so the exponent is 0; bit 6 of
             // byte 2 adds 1/2, and the result is 1.5.
             _exponent = data[3 + offset] - 0x7F;
-            _multiplier = 1.0f;
+            _multiplier = (_exponent == -0x7F) ? 0f : 1.0f;
+            if (_exponent == -0x7F) _exponent = -0x7E;
             float d = 2.0f;
             // Byte 2 holds only 7 fraction bits (6..0) after its top bit goes to the exponent, and
             // bytes 1 and 0 hold 8 each, 23 in all.
@@ -491,6 +492,7 @@ namespace MeldeVex.FDP.Data
                 mask1Start = 7;
             }
 
+            if (_exponent == 0x80) return (_multiplier == 1.0f) ? sign * float.PositiveInfinity : float.NaN;
             ret = sign * (float)Math.Pow(2, _exponent) * _multiplier;
             return ret;
         }

@@ -231,7 +231,7 @@ namespace MeldeVex.FDP.GUI
                     _Graph.SetMaximumX();                    
                     _Graph.AreaLayout();
                 }
-                else if (value is object[])
+                else if (value is object[] && !(value is object[][]))
                 {
                     // Received an object[] type to plot
                     // It has to be in the form of {Catalog, FDPProperties}
@@ -505,15 +505,15 @@ namespace MeldeVex.FDP.GUI
         }
 
         /// <summary>
-        /// Exports the span between the two guides as CSV. Only the left guide's visibility decides
-        /// whether a clip exists.
+        /// Exports the span between the two guides as CSV. A clip exists only when both guides are
+        /// visible.
         /// </summary>
         public void ExportClip()
         {
             DateTime sd;
             DateTime ed;
             SaveFileDialog dialog = new SaveFileDialog();
-            if (_Graph.GraphAreaChannel1.AxisX.AxisGuides.LeftGuide.Visible)
+            if (SelectionActive)
             {
                 sd = DateTime.FromOADate(_Graph.GraphAreaChannel1.AxisX.AxisGuides.LeftGuide.Value);
                 ed = DateTime.FromOADate(_Graph.GraphAreaChannel1.AxisX.AxisGuides.RightGuide.Value);
@@ -521,6 +521,7 @@ namespace MeldeVex.FDP.GUI
             else
             {
                 MessageBox.Show("Clip not available.\n Creating clip canceled", "Error creating clip", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                dialog.Dispose();
                 return;
             }
             FileSupport.FDPFileHeader header = _Header;
@@ -553,6 +554,7 @@ namespace MeldeVex.FDP.GUI
                 // remember where we just saved the file for next time ...
                 UserSettings.Instance.FileFolder = new FileInfo(dialog.FileName).DirectoryName;
             }
+            dialog.Dispose();
         }
 
         /// <summary>

@@ -248,6 +248,7 @@ namespace MeldeVex.FDP.GUI
             if (0x1 == listViewDevices.SelectedItems.Count)
             {
                 _SelectedLVItem = listViewDevices.SelectedItems[0];
+                UpdateLVSelection();
             }
         }
 
@@ -326,8 +327,8 @@ namespace MeldeVex.FDP.GUI
                 FDPProperties[] _fdpProperties = value as FDPProperties[];
                 if (null != _fdpProperties)
                 {
-                    // Clear also removes the column headers added in the constructor.
-                    listViewDevices.Clear();
+                    // Only the items go; the column headers added in the constructor stay.
+                    listViewDevices.Items.Clear();
                     ListViewItem _lvItem;
                     foreach (FDPProperties properties in _fdpProperties)
                     {

@@ -281,6 +281,7 @@ namespace MeldeVex.FDP.Forms.DataVisualization
         {
             set
             {
+                this._StartTime = value;
                 this.GraphAreaChannel1.RealTime = value;
                 this.GraphAreaChannel2.RealTime = value;
             }
@@ -333,14 +334,14 @@ namespace MeldeVex.FDP.Forms.DataVisualization
         }
         
         /// <summary>
-        /// Resets both axes to the range from _StartTime to _RealTime and turns user cursor
-        /// selection back on.
+        /// Resets both axes to the range from _StartTime to each area's RealTime and turns user
+        /// cursor selection back on.
         /// </summary>
         public void ShowAll()
         {
-            foreach (ChartArea area in this.ChartAreas)
+            foreach (FDPGraphArea area in this.ChartAreas)
             {
-                area.AxisX.Maximum = this._RealTime.ToOADate();
+                area.AxisX.Maximum = area.RealTime.ToOADate();
                 area.AxisX.Minimum = this._StartTime.ToOADate();
                 area.CursorX.IsUserEnabled = true;
                 area.CursorX.IsUserSelectionEnabled = true;
@@ -348,12 +349,13 @@ namespace MeldeVex.FDP.Forms.DataVisualization
             this.ResetAutoValues();
         }
         /// <summary>
-        /// Appends points without clearing, so binding twice duplicates the series data.
+        /// Replaces each bound channel's points with its data.
         /// </summary>
         public override void DataBind()
         {
             if (this._Channel1Data != null)
             {
+                _GraphAreaChannel1.ClearPoints();
                 foreach (object[] data in this._Channel1Data)
                 {
                     // Each entry must be an object array whose first item is a DateTime, or the
@@ -363,6 +365,7 @@ namespace MeldeVex.FDP.Forms.DataVisualization
             }
             if (this._Channel2Data != null)
             {
+                _GraphAreaChannel2.ClearPoints();
                 foreach (object[] data in this._Channel2Data)
                 {
                     _GraphAreaChannel2.Series[0].Points.AddXY(((DateTime)data[0]).ToOADate(), data[1]);

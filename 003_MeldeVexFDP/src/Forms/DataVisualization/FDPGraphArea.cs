@@ -125,10 +125,9 @@ namespace MeldeVex.FDP.Forms.DataVisualization
 
         public float SampleRate
         {
-            // Sets the time step between consecutive points. It is truncated to whole
-            // milliseconds, so 3 Hz gives 333 ms, and any rate above 1000 gives a zero step. A
-            // rate of zero divides to infinity, and the int cast of that is undefined.
-            set { _Interval = new TimeSpan(0, 0, 0,0, (int)(1000/value)); }
+            // Sets the time step between consecutive points, to the tick, so 3 Hz gives 333.3333
+            // ms. A rate of zero divides to infinity, and the long cast of that is undefined.
+            set { _Interval = TimeSpan.FromTicks((long)(TimeSpan.TicksPerSecond / value)); }
         }
 
         public double YScale
@@ -152,7 +151,7 @@ namespace MeldeVex.FDP.Forms.DataVisualization
             get
             {
                 if (AxisX.ScaleView.IsZoomed)
-                    return YAutoScaleZoomedMaximum.Value;
+                    return YAutoScaleZoomedMaximum ?? _YAutoScaleMaximum;
                 return _YAutoScaleMaximum;
             }
             set
@@ -188,7 +187,7 @@ namespace MeldeVex.FDP.Forms.DataVisualization
             get
             {
                 if (AxisX.ScaleView.IsZoomed)
-                    return YAutoScaleZoomedMinimum.Value;
+                    return YAutoScaleZoomedMinimum ?? _YAutoScaleMinimum;
                 return _YAutoScaleMinimum;
             }
             set
@@ -455,11 +454,11 @@ namespace MeldeVex.FDP.Forms.DataVisualization
         {
             AddPoint(value);
             // Once live data passes the right edge, the window scrolls so that its right edge is
-            // the newest time. VisibleTimeSpan must have a value at this point, or .Value throws.
+            // the newest time. With no span set, the window is 10 seconds wide.
             if (_RealTime.ToOADate() > AxisX.Maximum)
             {
                 AxisX.Maximum = _RealTime.ToOADate();
-                AxisX.Minimum = (_RealTime - VisibleTimeSpan.Value).ToOADate();
+                AxisX.Minimum = (_RealTime - (VisibleTimeSpan ?? new TimeSpan(0, 0, 10))).ToOADate();
             }
             // The left guide marks the next sample time, since AddPoint has already advanced
             // _RealTime.
@@ -478,14 +477,14 @@ namespace MeldeVex.FDP.Forms.DataVisualization
 
         public void AddPoint(double value)
         {
-            // Any failure, including one from the auto-scale setters, is swallowed. In that case
-            // _RealTime does not advance, so the next point reuses the same time.
+            // Any failure, including one from the auto-scale setters, is swallowed. _RealTime still
+            // advances, so the next point keeps its own time.
             try
             {
                 AddPoint(_RealTime, value);
-                _RealTime += _Interval;
             }
             catch(Exception) {}
+            _RealTime += _Interval;
         }
 
         public void AddPoint(DateTime time, double value)
