@@ -129,16 +129,23 @@ namespace FDP02.Tests
         }
 
         [Fact]
-        public void StartMeasurement_TimeoutEndsSequence()
+        public void StartMeasurement_RefusalOrTimeoutEndsSequence()
         {
-            RequestStartMeasurement request = new RequestStartMeasurement(2.0f, 25.0f,
+            Func<RequestStartMeasurement> create = () => new RequestStartMeasurement(2.0f, 25.0f,
                 MeasurementIntervalEnum.Continuos, 0, 0, DateTime.Now, StartModeEnum.Now, StopModeEnum.Never,
                 DateTime.Now, "", "", false);
+            RequestStartMeasurement request = create();
 
             request.ResponseMessage = Timeout();
 
             Assert.True(request.CommunicationError);
             Assert.Null(request.NextCommand);
+
+            // The logger refuses the configuration: no plan and no start follow.
+            RequestStartMeasurement refused = create();
+            Run(refused, ">", "ERROR\r\n>");
+            Assert.True(refused.Error);
+            Assert.Null(refused.NextCommand);
         }
 
         [Fact]

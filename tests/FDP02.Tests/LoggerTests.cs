@@ -5,6 +5,8 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 
+using Microsoft.Win32;
+
 using MeldeVex.FDP.Data;
 using MeldeVex.FDP.Driver;
 using MeldeVex.FDP.Forms.DataVisualization;
@@ -98,6 +100,32 @@ namespace FDP02.Tests
             // Tile view shows a sub-item's text only where its column exists.
             ListView list = AppFixture.Find<DevicePanel>(_App.Form).DeviceListView;
             Assert.True(_App.Run(() => list.Columns.Count >= list.Items[0].SubItems.Count));
+
+            // A scan while connected disconnects first.
+            DevicePanel devices = AppFixture.Find<DevicePanel>(_App.Form);
+            _App.Run(() => Handler.ScanPorts());
+            _App.WaitFor(() => Handler.IsDisconnected && !fdp.Connected && devices.SelectedFDP != null && devices.SelectedFDP != fdp);
+
+            // A port that is gone since the scan is refused, and one that no longer opens ends the scan.
+            _App.Run(delegate { Handler.Connect(new FDPProperties(fdp.Type, fdp.FullVersion, fdp.Port + "9")); });
+            _App.WaitFor(() => AppFixture.OpenForm("Connect") != null);
+            _App.Run(delegate { AppFixture.OpenForm("Connect").Close(); });
+            using (RegistryKey ports = Registry.LocalMachine.OpenSubKey(@"HARDWARE\DEVICEMAP\SERIALCOMM", true))
+            {
+                string name = ports.GetValueNames().Single();
+                ports.SetValue(name, fdp.Port + "9");
+                ports.Flush();
+                try
+                {
+                    Assert.Equal(0, _App.Run(() => Handler.ScanPorts()));
+                    Assert.True(Handler.IsDisconnected);
+                }
+                finally
+                {
+                    ports.SetValue(name, fdp.Port);
+                    ports.Flush();
+                }
+            }
         }
 
         /// <summary>

@@ -162,13 +162,12 @@ namespace MeldeVex.FDP.Driver
         /// </summary>
         public Int32 ScanPorts()
         {
-            // Written directly so that no state-change callback fires; the Connected check below
-            // therefore sees ScanningPorts.
-            _HandlerState = HandlerStateEnum.ScanningPorts;
             if (HandlerState == HandlerStateEnum.Connected)
             {
                 Disconnect();
             }
+            // Written directly so that no state-change callback fires.
+            _HandlerState = HandlerStateEnum.ScanningPorts;
             List<PortInfo> _ports = new List<PortInfo>();
             _PortInfoList.Clear();
             _PortList.Clear();
@@ -178,6 +177,7 @@ namespace MeldeVex.FDP.Driver
 
             if (null == serialCommPortKey)
             {
+                _HandlerState = HandlerStateEnum.Idle;
                 return 0;
             }
             foreach (String serialValueName in serialCommPortKey.GetValueNames())
@@ -205,6 +205,7 @@ namespace MeldeVex.FDP.Driver
                     _ports.Add(new PortInfo(_portName, "", vcpPort, isFTDI));
                 }
             }
+            serialCommPortKey.Close();
             foreach (PortInfo port in _ports)
             {
                 try
@@ -223,7 +224,7 @@ namespace MeldeVex.FDP.Driver
             }
             if (0 == _PortList.Count)
             {
-                
+                _HandlerState = HandlerStateEnum.Idle;
                 return 0;
             }
             

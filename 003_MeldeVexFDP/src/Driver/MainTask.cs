@@ -212,9 +212,8 @@ namespace MeldeVex.FDP.Driver
                     if (transmitMessage.ResponseMbx != null)
                     {
                         // A transmit that timed out or was aborted marks the running request as
-                        // failed. This assumes a confirmation only arrives while a request is
-                        // current.
-                        if (transmitMessage.Timeout || transmitMessage.Aborted)
+                        // failed; an unplug may already have ended that request.
+                        if ((_CurrentRequest != null) && (transmitMessage.Timeout || transmitMessage.Aborted))
                         {
                             _CurrentRequest.Error = true;
                         }
@@ -408,7 +407,19 @@ namespace MeldeVex.FDP.Driver
 
             if (request is RequestConnect)
             {
-                OpenPort((request as RequestConnect).PortName);
+                try
+                {
+                    OpenPort((request as RequestConnect).PortName);
+                }
+                catch (Exception)
+                {
+                    // A port that cannot be opened, e.g. of a logger unplugged since the scan,
+                    // fails the connect.
+                    request.Error = true;
+                    OnResponse(request);
+                    _CurrentRequest = null;
+                    return;
+                }
 
                 // The port is given 1000 ms to settle after opening before the first command is
                 // sent.
@@ -541,7 +552,16 @@ namespace MeldeVex.FDP.Driver
 
             ClosePort();
 
-            OpenPort(portInfo.Port);
+            try
+            {
+                OpenPort(portInfo.Port);
+            }
+            catch (Exception)
+            {
+                // A port that cannot be opened is passed over like a port that does not answer.
+                ProcessResponse(request, new ResponseMessage(PortScanTimeout) { Timeout = true });
+                return;
+            }
 
             Sleep(OpenPortDelay);
 
@@ -649,12 +669,12 @@ namespace MeldeVex.FDP.Driver
                 liveMsg.ValueChannel2 = request.ValueChannel2;
                 OnResponse(liveMsg);
                 
-                // Each data reply queues the next waiter, with the 2000 ms timeout, so data keeps
-                // streaming.
-                SendCommand((TransmitMessage)null, new ResponsePlotData(false,StatusTimeout )); // Wait for new data
                 OnResponse(new RequestStatus(StateEnum.Plotting));
             }
 
+            // Each data reply or timeout queues the next waiter, with the 2000 ms timeout, so data
+            // keeps streaming also at sample rates slower than one frame in 2 s.
+            SendCommand((TransmitMessage)null, new ResponsePlotData(false,StatusTimeout )); // Wait for new data
         }
 
         /// <summary>
@@ -832,7 +852,15 @@ namespace MeldeVex.FDP.Driver
 
                 OnResponse(new ProgressPortScan(request.Index, request.Ports, portInfo.Port));
 
-                OpenPort(portInfo.Port);
+                try
+                {
+                    OpenPort(portInfo.Port);
+                }
+                catch (Exception)
+                {
+                    ProcessResponse(request, new ResponseMessage(PortScanTimeout) { Timeout = true });
+                    return;
+                }
 
                 Sleep(OpenPortDelay);
 

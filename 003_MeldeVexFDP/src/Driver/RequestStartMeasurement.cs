@@ -67,8 +67,14 @@ namespace MeldeVex.FDP.Driver {
           _Command = null;
           return;
         }
-        // Replies are stored but not checked, so the chain moves on even when a command fails.
+        // Each command answers only the prompt; any text is the logger refusing it, which ends
+        // the chain.
         _Command.Response = value.Response;
+        if (_Command.s.Length > 0) {
+          Error = true;
+          _Command = null;
+          return;
+        }
         if (_Command is SetTime) {
           _Command = new SetConfiguration(_SampleRate,_Channel1Rate);
         }else if (_Command is SetConfiguration) {
