@@ -471,8 +471,12 @@ namespace MeldeVex.FDP.Data
             // Example: bytes 00 00 C0 3F give exponent byte 0x7F, so the exponent is 0; bit 6 of
             // byte 2 adds 1/2, and the result is 1.5.
             _exponent = data[3 + offset] - 0x7F;
-            _multiplier = (_exponent == -0x7F) ? 0f : 1.0f;
-            if (_exponent == -0x7F) _exponent = -0x7E;
+            _multiplier = 1.0f;
+            if (_exponent == -0x7F)
+            {
+                _multiplier = 0f;
+                _exponent = -0x7E;
+            }
             float d = 2.0f;
             // Byte 2 holds only 7 fraction bits (6..0) after its top bit goes to the exponent, and
             // bytes 1 and 0 hold 8 each, 23 in all.

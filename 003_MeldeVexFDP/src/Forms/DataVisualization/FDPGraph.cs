@@ -12,7 +12,6 @@ namespace MeldeVex.FDP.Forms.DataVisualization
     {
         System.ComponentModel.IContainer components = null;
 
-        DateTime _RealTime;
         DateTime _StartTime;
 
         private int _Channels;
