@@ -176,10 +176,10 @@ namespace MeldeVex.Core.Forms
         {
             // A start of 0.0 is treated as no selection, the same as NaN. A selection whose start
             // equals its end is also invalid.
-            double pa = ChartArea.CursorX.SelectionStart;
+            double start = ChartArea.CursorX.SelectionStart;
 
             // Zoom selection valid?
-            if (!pa.Equals(0.0))
+            if (!start.Equals(0.0))
                 if (!ChartArea.CursorX.SelectionStart.Equals(Double.NaN))
                     return (ChartArea.CursorX.SelectionStart != ChartArea.CursorX.SelectionEnd);
 
@@ -205,9 +205,9 @@ namespace MeldeVex.Core.Forms
                 // A pointer within 2 pixels of the edge counts as on it; for example, an edge at
                 // pixel 120 matches e.X from 118 to 122. Mapping a NaN or out-of-range value may
                 // throw, and that case is treated as not on the edge.
-                int cci1 = (int)ChartArea.AxisX.ValueToPixelPosition(ChartArea.CursorX.SelectionStart);
+                int edgeX = (int)ChartArea.AxisX.ValueToPixelPosition(ChartArea.CursorX.SelectionStart);
 
-                if ( cci1 >= (e.X - 2) && cci1 <= (e.X + 2))
+                if ( edgeX >= (e.X - 2) && edgeX <= (e.X + 2))
                     return true;
             }
             catch
@@ -229,9 +229,9 @@ namespace MeldeVex.Core.Forms
             {
                 // The end edge is taken from the cursor Position, which the resize and swap code
                 // keep equal to SelectionEnd.
-                int cci1 = (int)ChartArea.AxisX.ValueToPixelPosition(ChartArea.CursorX.Position);
+                int edgeX = (int)ChartArea.AxisX.ValueToPixelPosition(ChartArea.CursorX.Position);
 
-                if ( cci1 >= (e.X - 2) && cci1 <= (e.X + 2) )
+                if ( edgeX >= (e.X - 2) && edgeX <= (e.X + 2) )
                     return true;
             }
             catch

@@ -456,7 +456,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 		{
 			Point mouseLoc = e.Location;
 			GraphArea chA = null;
-			System.Windows.Forms.DataVisualization.Charting.Axis A = null;
+			System.Windows.Forms.DataVisualization.Charting.Axis axis = null;
 
 			foreach (GraphArea a in this.ChartAreas)
 			{
@@ -466,18 +466,18 @@ namespace MeldeVex.Core.Forms.DataVisualization
 				// 10 pixel strip below it. A later area overrides an earlier one.
 				if (mouseLoc.X > r.X-10 && mouseLoc.X < r.X && mouseLoc.Y > r.Y-5 && mouseLoc.Y < r.Y+r.Height+5)
 				{
-					A = a.AxisY;
+					axis = a.AxisY;
 					chA = a;
 				}
 				else if (mouseLoc.X > r.X-5 && mouseLoc.X < r.X+r.Width+5 && mouseLoc.Y > r.Y+r.Height && mouseLoc.Y < r.Y+r.Height+10)
 				{
-					A = a.AxisX ;
+					axis = a.AxisX ;
 					chA = a;
 				}
 			}
 
 			_CursorChartArea = chA;
-			_CursorAxis = A as GraphAxis;
+			_CursorAxis = axis as GraphAxis;
 
 			// The hand cursor is set only when the current cursor is the default, so other cursors
 			// set elsewhere are left alone.
