@@ -63,7 +63,7 @@ namespace MeldeVex.Core.Forms
                     return _CachedChartArea;
 
                 _CachedChartArea = (GraphChartArea)ChartAreas.FirstOrDefault(a => a.Visible);
-                _CachedChartArea = (_CachedChartArea == null ? ((ChartAreas.Count > 0) ? (GraphChartArea)ChartAreas[0] : ((GraphChartArea)null)) : (_CachedChartArea));
+                _CachedChartArea = _CachedChartArea ?? (ChartAreas.Count > 0 ? (GraphChartArea)ChartAreas[0] : null);
                 return _CachedChartArea;
             }
         }
@@ -470,7 +470,7 @@ namespace MeldeVex.Core.Forms
                     {
                         // Every chart area gets the value mapped through the current area's X
                         // axis, so all areas keep one shared selection.
-                        double value = ChartArea.AxisX.PixelPositionToValue((double)e.X);
+                        double value = ChartArea.AxisX.PixelPositionToValue(e.X);
 
                         if (ZoomState == ZoomStateType.ModifyStart)
                             foreach (GraphChartArea chart in ChartAreas)
@@ -612,7 +612,7 @@ namespace MeldeVex.Core.Forms
         {
             foreach (GraphSeries s in series)
                 if (s is T && s.ValueAxis == axis)
-                    return (GraphSeries)s;
+                    return s;
 
             return null;
         }

@@ -185,7 +185,7 @@ namespace MeldeVex.Core.Forms
             {
                 int counter = 0;
 
-                float height = PositionFromPixels(0, this.Height - _GraphYOffset - visibleGraphs * _GraphYSpacing).Y / (float)visibleGraphs;
+                float height = PositionFromPixels(0, this.Height - _GraphYOffset - visibleGraphs * _GraphYSpacing).Y / visibleGraphs;
                 float yOffs = PositionFromPixels(0, _GraphYOffset).Y;
 
                 float yMarginOffs = PositionFromPixels(0, _GraphYOffset).Y;

@@ -399,7 +399,7 @@ namespace MeldeVex.Core.Forms.DataVisualization
 			{
 				Rectangle outerRect = PositionToPixels(a.Position);
 
-				RectangleF r = (RectangleF) this.PositionToPixels (a.Position);
+				RectangleF r = this.PositionToPixels (a.Position);
 
 				// Units are drawn as text inside the area outline, with the Y unit at the top left
 				// and the X unit along the bottom.
