@@ -94,11 +94,7 @@ namespace MeldeVex.Core.Forms
 
         protected override void OnPrePaint(System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs e)
         {
-            if (e.ChartElement is TGraphBase)
-            {
-                if (this.SaveOngoing) { Graphics g = e.ChartGraphics.Graphics; }
-            }
-            else if (e.ChartElement is GraphChartArea)
+            if (e.ChartElement is GraphChartArea)
             {
                 GraphChartArea ga = (GraphChartArea)e.ChartElement;
                 ga.OnPrePaint(e, PositionToPixels(ga.Position));
@@ -224,8 +220,7 @@ namespace MeldeVex.Core.Forms
         {
             double minX = ViewMinimum;
             double maxX = ViewMaximum;
-            bool zoomed = false;
-            zoomed = ChartArea.AxisX.ScaleView.IsZoomed;
+            bool zoomed = ChartArea.AxisX.ScaleView.IsZoomed;
             ChartArea.AxisX.ScaleView.ZoomReset(reset ? 0 : 1);
             ZoomStateReset();
             TGraphBase_AxisViewChanged(this, null);

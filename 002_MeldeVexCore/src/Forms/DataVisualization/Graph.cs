@@ -97,8 +97,6 @@ namespace MeldeVex.Core.Forms.DataVisualization
 				// null is not treated as empty and goes to the XML reader.
 				if (value != "")
 				{
-					StringBuilder res = new StringBuilder();
-
 					GraphXml xml = new GraphXml(this);
 					XmlReader x = XmlReader.Create(new StringReader(value));
 
@@ -317,8 +315,6 @@ namespace MeldeVex.Core.Forms.DataVisualization
 			{
 				if (a.AreaControl != null)
 				{
-					Rectangle r = PositionToPixels(a.Position);
-					Rectangle r2 = new Rectangle(r.X, r.Y, r.Width + a.AreaControl.Width + 6, r.Height + 4);
 					// Area controls are child controls the chart image does not contain, so each
 					// is drawn over the bitmap at its own location.
 					a.AreaControl.DrawToBitmap(b, new Rectangle (a.AreaControl.Location, new Size(a.AreaControl.Size.Width + 2, a.AreaControl.Size.Height)));
@@ -374,17 +370,15 @@ namespace MeldeVex.Core.Forms.DataVisualization
 			{
 				GraphArea area = e.ChartElement as GraphArea;
 
-				Pen border = Pens.LightGray;
 				Rectangle areaRect = PositionToPixels(area.Position);
-				g.DrawRectangle(border, PositionToPixels(area.Position));
+				g.DrawRectangle(Pens.LightGray, PositionToPixels(area.Position));
 
 				// Outlines the strip to the right of the area, where the area control sits, from
 				// the area's edge to the control's edge.
 				Rectangle extraRect = new Rectangle (areaRect.X + areaRect.Width, areaRect.Y, this.Width - (areaRect.X + areaRect.Width), areaRect.Height);
 				if (extraRect.Width > 0)
 				{
-					Pen border2 = Pens.LightGray;
-					g.DrawRectangle(border2, extraRect);
+					g.DrawRectangle(Pens.LightGray, extraRect);
 				}
 			}
 			base.OnPrePaint (e);
@@ -397,8 +391,6 @@ namespace MeldeVex.Core.Forms.DataVisualization
 
 			if (a != null)
 			{
-				Rectangle outerRect = PositionToPixels(a.Position);
-
 				RectangleF r = this.PositionToPixels (a.Position);
 
 				// Units are drawn as text inside the area outline, with the Y unit at the top left
@@ -411,10 +403,6 @@ namespace MeldeVex.Core.Forms.DataVisualization
 					float x = r.X + r.Width/2 - s.Width / 2;
 					g.DrawString (a.AxisXUnit, a.AxisX.LabelStyle.Font, Brushes.Black, new PointF (x, r.Y + r.Height - s.Height));
 				}
-			}
-			else
-			{
-				Chart chart = e.Chart;
 			}
 
 			base.OnPostPaint(e);
@@ -434,7 +422,6 @@ namespace MeldeVex.Core.Forms.DataVisualization
 			}
 			if (e.Button == MouseButtons.Left)
 			{
-				this.PositionFromPixels (e.X, e.Y);
 				// A left click within 60 pixels of the left edge clears the cursor and selection
 				// in every area.
 				if (e.X < 60)
