@@ -17,8 +17,8 @@ namespace MeldeVex.Core.Forms
 {
     public class GraphChartArea : ChartArea
     {
-        static protected Font ChartBoldFont = new Font(Core.Forms.BaseForm.FormFont.FontFamily, 10, FontStyle.Bold);
-        static public Font ChartFont = new Font(Core.Forms.BaseForm.FormFont.FontFamily, 10);
+        static protected Font ChartBoldFont = new Font(BaseForm.FormFont.FontFamily, 10, FontStyle.Bold);
+        static public Font ChartFont = new Font(BaseForm.FormFont.FontFamily, 10);
         static protected Font ChartPrintFont = BaseForm.FormFont;
 
         // info

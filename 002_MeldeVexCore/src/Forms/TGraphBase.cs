@@ -11,7 +11,7 @@ namespace MeldeVex.Core.Forms
 {
     public class TGraphBase : Graph
     {
-        public delegate void _AxisViewChanged(System.Windows.Forms.DataVisualization.Charting.ViewEventArgs e);
+        public delegate void _AxisViewChanged(ViewEventArgs e);
 
         protected const int _FrameMargin = 4;
         protected const int _GraphXOffset = 8;
@@ -92,7 +92,7 @@ namespace MeldeVex.Core.Forms
             if (ChartAreas.Count > 0 && this.ViewMinimum == 0 && this.ViewMaximum == 0) { this.Visible = false; _FirstDrawTimer.Start(); }
         }
 
-        protected override void OnPrePaint(System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs e)
+        protected override void OnPrePaint(ChartPaintEventArgs e)
         {
             if (e.ChartElement is GraphChartArea)
             {
@@ -102,7 +102,7 @@ namespace MeldeVex.Core.Forms
             base.OnPrePaint(e);
         }
 
-        protected override void OnPostPaint(System.Windows.Forms.DataVisualization.Charting.ChartPaintEventArgs e)
+        protected override void OnPostPaint(ChartPaintEventArgs e)
         {
             if (e.ChartElement is GraphChartArea)
             {
@@ -238,10 +238,10 @@ namespace MeldeVex.Core.Forms
 
         public virtual void ZoomIn()
         {
-            System.Collections.Generic.IEnumerable<DataPoint> list = Series[0].Points.AsEnumerable<DataPoint>().Where<DataPoint>(p => p.XValue >= ChartArea.CursorX.SelectionStart);
-            if (list.Count<DataPoint>() > 0)
+            IEnumerable<DataPoint> list = Series[0].Points.AsEnumerable().Where(p => p.XValue >= ChartArea.CursorX.SelectionStart);
+            if (list.Count() > 0)
             {
-                DataPoint point = list.First<DataPoint>();
+                DataPoint point = list.First();
                 ChartArea.CursorX.SelectionStart = point.XValue;
             }
 
