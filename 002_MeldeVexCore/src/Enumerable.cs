@@ -16,8 +16,7 @@ namespace MeldeVex.Core
 
             foreach (var value in source)
             {
-                double v = (double)value;
-                sos = sos + (v * v);
+                sos = sos + (value * value);
             }
 
             double avgOfSos = sos / source.Count();
