@@ -115,7 +115,6 @@ namespace MeldeVex.Core.GUI
             // printing starts.
             Bitmap bmp = PrintImagePages.Dequeue();
             double ratio = (double)bmp.Height / bmp.Width;
-            PrintDocument pd = (PrintDocument)sender;
             RectangleF clipBounds = e.Graphics.VisibleClipBounds;
             Margins margins = new Margins(50, 50, 50, 50);
             clipBounds.Width -= margins.Left + margins.Right;
