@@ -174,7 +174,6 @@ namespace MeldeVex.Core.WinAPI
         // Returns a value to indicate whether the device with a specified string in its friendly name is installed
         public static bool GetByPartialFriendlyName(string partial, out string friendlyName, ref string mfg)
         {
-            const string KEY_USB = REGSTR_KEY_USB;
             friendlyName = null;
 
             // With a text to search for, mfg is cleared so the manufacturer test cannot match: the
@@ -187,7 +186,7 @@ namespace MeldeVex.Core.WinAPI
 
             //get the handle to the device information set for all installed USB devices. 
             IntPtr hDevInfo = SetupDiGetClassDevs(0,
-            KEY_USB,
+            REGSTR_KEY_USB,
             IntPtr.Zero,
             (int)(DIGCF.DIGCF_ALLCLASSES | DIGCF.DIGCF_PRESENT));
 
