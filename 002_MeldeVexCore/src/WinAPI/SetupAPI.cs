@@ -224,7 +224,7 @@ namespace MeldeVex.Core.WinAPI
                         // Empty defaults stand in when a property cannot be read. Because every
                         // string contains the empty string, an empty partial matches the first
                         // device enumerated.
-                        string sflname = "";
+                        string deviceFriendlyName = "";
                         propertyString = "";
 
                         // Get the mfg in case we need it later
@@ -235,15 +235,15 @@ namespace MeldeVex.Core.WinAPI
 
                         if (SetupDiGetDeviceRegistryProperty(hDevInfo, ref da, SPDRP_FRIENDLYNAME, ref type, propertyBuffer, BUFFER_SIZE, ref requiredSize))
                         {
-                            sflname = Marshal.PtrToStringAuto(propertyBuffer);
+                            deviceFriendlyName = Marshal.PtrToStringAuto(propertyBuffer);
                         }
 
                         // Example: partial "COM" matches a device named "USB Serial Port (COM3)",
                         // while MFGExists matches only a manufacturer string equal to its argument
                         // character for character, since == compares case-sensitively.
-                        if (propertyString == mfg || (partial != null && sflname.Contains(partial)))
+                        if (propertyString == mfg || (partial != null && deviceFriendlyName.Contains(partial)))
                         {
-                            friendlyName = sflname;
+                            friendlyName = deviceFriendlyName;
                             mfg = propertyString;
                             // Both the buffer and the device list are released before the early
                             // return.
