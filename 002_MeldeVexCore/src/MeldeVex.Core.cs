@@ -507,11 +507,11 @@ namespace MeldeVex.Core.Threading
         /// Holds both the constructor callback and any handlers added through Timeout, so all of
         /// them run, with no arguments, on each expiry.
         /// </summary>
-        TimerCallback bk;
+        TimerCallback _Callback;
         void OnTimeout(object o)
         {
-            if (bk != null)
-                bk();
+            if (_Callback != null)
+                _Callback();
         }
         /// <summary>
         /// The wrapped timer is created without a due time, so it stays idle until Start is called.
@@ -523,7 +523,7 @@ namespace MeldeVex.Core.Threading
         public Timer(TimerCallback timeout)
             : this()
         {
-            bk = timeout;
+            _Callback = timeout;
         }
         /// <summary>
         /// Arms a single expiry after the given number of milliseconds, and the period -1 means no
@@ -546,11 +546,11 @@ namespace MeldeVex.Core.Threading
         {
             add
             {
-                bk += value;
+                _Callback += value;
             }
             remove
             {
-                bk -= value;
+                _Callback -= value;
             }
         }
     }
