@@ -276,10 +276,10 @@ namespace MeldeVex.Core
                 else if (statusString.Contains(LoggerFault))
                 {
                     int status = 0;
-                    int s = statusString.IndexOf(LoggerFault.ToUpper());
-                    string s1 = statusString.Substring(s + LoggerFault.Length, statusString.Length - s - LoggerFault.Length);
+                    int faultStart = statusString.IndexOf(LoggerFault.ToUpper());
+                    string faultText = statusString.Substring(faultStart + LoggerFault.Length, statusString.Length - faultStart - LoggerFault.Length);
                     char[] separator = { ' ', '"', ',' };
-                    string[] parts = s1.Split(separator);
+                    string[] parts = faultText.Split(separator);
                     // Words are split on spaces, commas and double quotes and compared in upper case.
                     // Unknown words are skipped, and matches are ORed in, so a repeated word is
                     // harmless; both words of "Power Weak" set the same power bit.
