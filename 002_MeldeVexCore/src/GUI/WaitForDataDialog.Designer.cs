@@ -28,7 +28,7 @@ namespace MeldeVex.Core.GUI
         {
             InitializeComponent();
             progressBar.Maximum = 100;
-            SetProgressDelegate = new Delegate(SetProgress);
+            SetProgressDelegate = new IntDelegate(SetProgress);
             WaitText = waitText;
             _LastProgress = -1;
 
@@ -38,7 +38,7 @@ namespace MeldeVex.Core.GUI
         {
             InitializeComponent();
             progressBar.Maximum = 100;
-            SetProgressDelegate = new Delegate(SetProgress);
+            SetProgressDelegate = new IntDelegate(SetProgress);
             this.WaitText = "Please wait for database access to complete...";
         }
 
@@ -64,7 +64,7 @@ namespace MeldeVex.Core.GUI
         public virtual void InvokeSetMax(int max)
         {
             if (IsHandleCreated)
-                Invoke(new Delegate(SetMax), new Object[] { max });
+                Invoke(new IntDelegate(SetMax), new Object[] { max });
         }
 
         public virtual void InvokeSetProgress(int progress, String logText, String errorText)
@@ -103,9 +103,9 @@ namespace MeldeVex.Core.GUI
             progressBar.Value = progress;
         }
 
-        private Delegate SetProgressDelegate;
+        private IntDelegate SetProgressDelegate;
 
-        private delegate void Delegate(int parameter);
+        private delegate void IntDelegate(int parameter);
 
         protected override void Dispose(bool disposing)
         {
