@@ -70,7 +70,7 @@ namespace MeldeVex.FDP.Driver {
         // Each command answers only the prompt; any text is the logger refusing it, which ends
         // the chain.
         _Command.Response = value.Response;
-        if (_Command.s.Length > 0) {
+        if (_Command.ResponseText.Length > 0) {
           Error = true;
           _Command = null;
           return;

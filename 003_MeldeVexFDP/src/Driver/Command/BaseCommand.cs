@@ -9,7 +9,7 @@ namespace MeldeVex.FDP.Driver.Command
 	public abstract class BaseCommand
 	{
         private byte[] _Response;
-        private string _s;
+        private string _ResponseText;
         private string _CommandString;
 
 		public BaseCommand(string command)
@@ -42,19 +42,19 @@ namespace MeldeVex.FDP.Driver.Command
 			get { return _Response; }
 			set
 			{
-                // A new response drops the cached text so that s decodes it again.
+                // A new response drops the cached text so that ResponseText decodes it again.
                 _Response = value;
-                _s = null;
+                _ResponseText = null;
 			}
 		}
 
-        public string s
+        public string ResponseText
         {
             get
             {
                 // An empty decode result is not cached, so it is decoded again on every read. A
                 // response longer than 2000 characters is cut off, and a null Response throws.
-                if (string.IsNullOrEmpty(_s))
+                if (string.IsNullOrEmpty(_ResponseText))
                 {
                     char[] chars = new char[2000];
                     int charsUsed, bytesUsed;
@@ -62,9 +62,9 @@ namespace MeldeVex.FDP.Driver.Command
 
                     System.Text.Decoder d = new System.Text.UTF8Encoding().GetDecoder();
                     d.Convert(Response, 0, Response.Length, chars, 0, 2000, true, out charsUsed, out bytesUsed, out completed);
-                    _s = new string(chars, 0, charsUsed);
+                    _ResponseText = new string(chars, 0, charsUsed);
                 }
-                return _s;
+                return _ResponseText;
             }
         }
     }

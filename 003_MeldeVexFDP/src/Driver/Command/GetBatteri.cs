@@ -14,7 +14,7 @@ namespace MeldeVex.FDP.Driver.Command {
       set {
         base.Response = value;
         // The battery voltage parses with a dot as decimal point whatever the PC culture.
-        _Vbatt = float.Parse(s, NumberFormatInfo.InvariantInfo);
+        _Vbatt = float.Parse(ResponseText, NumberFormatInfo.InvariantInfo);
       }
     }
   }

@@ -31,7 +31,7 @@ namespace MeldeVex.FDP.Driver.Command
                 base.Response = value;
                 // A reply containing "--" means no calibration date; any other reply is kept
                 // verbatim.
-                _Calibrated = (s.Contains("--")) ? "Not calibrated" : s;
+                _Calibrated = (ResponseText.Contains("--")) ? "Not calibrated" : ResponseText;
             }
         }
     }

@@ -32,7 +32,7 @@ namespace MeldeVex.FDP.Driver.Command
             {
                 base.Response = value;
                 // parse response
-                string[] parsed = s.Split(' ');
+                string[] parsed = ResponseText.Split(' ');
                 // Parses with the invariant culture so a dot is always the decimal separator
                 // regardless of system settings.
                 CultureInfo provider = new CultureInfo("");

@@ -26,7 +26,7 @@ namespace MeldeVex.FDP.Driver.Command
                  {
                     // Any missing or non-numeric field lands in the catch and sets Error instead
                     // of throwing.
-                    string[]Info = s.Split(' ');
+                    string[]Info = ResponseText.Split(' ');
                     MeasurementSets = int.Parse(Info[0]);
                     UnreadSets = int.Parse(Info[1]);
                     AvailableMemory = Info[2] + " kB";

@@ -35,7 +35,7 @@ namespace MeldeVex.FDP.Driver.Command
 				CultureInfo ci = new CultureInfo("");
 
 				base.Response = value;
-				string[] xx = s.Split(' ');
+				string[] xx = ResponseText.Split(' ');
 
 				_Catalog = new Catalog();
 

@@ -72,7 +72,7 @@ namespace MeldeVex.FDP.Driver.Command
 				base.Response = value;
 				// Expects at least nine fields: interval, duration, pause, start mode, start date
 				// and time, stop mode, stop date and time.
-				string[] xx = s.Split(' ');
+				string[] xx = ResponseText.Split(' ');
 
 				switch (xx[0])
 				{

@@ -34,7 +34,7 @@ namespace MeldeVex.FDP.Driver.Command
 				base.Response = value;
 				// Splitting at the quotes puts the name at 1 and the description at 3; a reply
 				// without both quoted strings sets Error.
-				string[] parts = s.Split('"');
+				string[] parts = ResponseText.Split('"');
 				if (parts.Length < 4)
 				{
 					Error = true;

@@ -13,7 +13,7 @@ namespace MeldeVex.FDP.Driver.Command
 		{
 			get
 			{
-				return s;
+				return ResponseText;
 			}
 		}
 	}

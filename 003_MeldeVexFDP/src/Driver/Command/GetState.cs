@@ -33,7 +33,7 @@ namespace MeldeVex.FDP.Driver.Command
 					
 				// An unlisted letter, including one meaning Plotting, leaves the previous state in
 				// place; it starts as the enum default.
-				switch(s) 
+				switch(ResponseText) 
                 {
 					case "s":
 							_FDPState = StateEnum.Stopped;

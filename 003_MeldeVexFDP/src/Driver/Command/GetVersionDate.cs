@@ -16,7 +16,7 @@ namespace MeldeVex.FDP.Driver.Command
 		{
 			get
 			{
-				return s;
+				return ResponseText;
 			}
 		}
 	}
