@@ -35,25 +35,25 @@ namespace MeldeVex.FDP.Driver.Command
 				CultureInfo ci = new CultureInfo("");
 
 				base.Response = value;
-				string[] xx = ResponseText.Split(' ');
+				string[] parts = ResponseText.Split(' ');
 
 				_Catalog = new Catalog();
 
-				string[] zz = (from ss in xx
-							   where ss.Length != 0
-							   select ss).ToArray<string>();
+				string[] fields = (from part in parts
+							   where part.Length != 0
+							   select part).ToArray<string>();
 
 				// Field 0 is skipped; date and time come from fields 1 and 2.
-				_Catalog.Time = (DateTime.Parse(zz[1]) + TimeSpan.Parse(zz[2]));
+				_Catalog.Time = (DateTime.Parse(fields[1]) + TimeSpan.Parse(fields[2]));
 
-				_Catalog.Voltage = double.Parse(zz[3], ci);
-				_Catalog.Count = Int32.Parse(zz[4]);
-				_Catalog.SampleRate = double.Parse(zz[5], ci);
+				_Catalog.Voltage = double.Parse(fields[3], ci);
+				_Catalog.Count = Int32.Parse(fields[4]);
+				_Catalog.SampleRate = double.Parse(fields[5], ci);
 
 				// The optional seventh field marks the entry as new when it contains "*".
-				if (zz.Length > 6)
+				if (fields.Length > 6)
 				{
-					_Catalog.New = zz[6].Contains("*");
+					_Catalog.New = fields[6].Contains("*");
 				}
 				else
 				{

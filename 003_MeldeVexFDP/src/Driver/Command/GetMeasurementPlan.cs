@@ -72,9 +72,9 @@ namespace MeldeVex.FDP.Driver.Command
 				base.Response = value;
 				// Expects at least nine fields: interval, duration, pause, start mode, start date
 				// and time, stop mode, stop date and time.
-				string[] xx = ResponseText.Split(' ');
+				string[] fields = ResponseText.Split(' ');
 
-				switch (xx[0])
+				switch (fields[0])
 				{
 					case "INTV":
 						_MeasurementInterval = MeasurementIntervalEnum.Interval;
@@ -85,14 +85,14 @@ namespace MeldeVex.FDP.Driver.Command
 				}
 
 				// A non-numeric field throws FormatException and aborts the whole parse.
-				_Duration = int.Parse(xx[1]);
-				_Pause = int.Parse(xx[2]);
+				_Duration = int.Parse(fields[1]);
+				_Pause = int.Parse(fields[2]);
 				// The device's pause value is stored one higher, e.g. 4 becomes 5.
 				_Pause++;
 
 				// An unknown start mode falls back to Now; an unknown stop mode falls back to
 				// Never.
-				switch (xx[3])
+				switch (fields[3])
 				{
 					case "NOW":
 						_StartMode = StartModeEnum.Now;
@@ -108,7 +108,7 @@ namespace MeldeVex.FDP.Driver.Command
 						break;
 				}
 
-				switch (xx[6])
+				switch (fields[6])
 				{
 					case "FULL":
 						_StopMode = StopModeEnum.Full;
@@ -121,10 +121,10 @@ namespace MeldeVex.FDP.Driver.Command
 						break;
 				}
 
-				_StartTime = DateTime.Parse(xx[4] + " " + xx[5]);
+				_StartTime = DateTime.Parse(fields[4] + " " + fields[5]);
 				// Start time is shifted one minute later than the device reports.
 				_StartTime += new TimeSpan(0, 0, 60);
-				_StopTime = DateTime.Parse(xx[7] + " " + xx[8]);
+				_StopTime = DateTime.Parse(fields[7] + " " + fields[8]);
 			}
 		}
 	}
