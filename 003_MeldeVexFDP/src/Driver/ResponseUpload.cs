@@ -8,8 +8,8 @@ namespace MeldeVex.FDP.Driver {
   /// </summary>
   public sealed class ResponseUpload : ResponseMessage {
     private int uploadcount;
-    private byte cs;
-    private bool skip2 = true;
+    private byte checksum;
+    private bool waitingForLength = true;
 
     public ResponseUpload()
       : base(2000) {
@@ -18,12 +18,12 @@ namespace MeldeVex.FDP.Driver {
 
     public override bool AddDataByte(byte datain, byte[] buffer) {
       // Prompt, CR and LF are skipped only while waiting for the length byte.
-      if (((datain == 0x3e) || (datain == 0x0d) || (datain == 0x0a)) && skip2)
+      if (((datain == 0x3e) || (datain == 0x0d) || (datain == 0x0a)) && waitingForLength)
         return false;
-      if (skip2) {
+      if (waitingForLength) {
         uploadcount = datain;
-        cs = datain;
-        skip2 = false;
+        checksum = datain;
+        waitingForLength = false;
         return false;
       }
       // The byte after the data, at index uploadcount, is stored but not added to the sum, since
@@ -31,12 +31,12 @@ namespace MeldeVex.FDP.Driver {
       if (index <= uploadcount + 1) {
         buffer[index++] = datain;
         if (index <= uploadcount) {
-          cs += datain;
+          checksum += datain;
         }
         
       }
       if (index == uploadcount + 1) {
-        skip2 = true;
+        waitingForLength = true;
         return true;
       }
 
