@@ -192,12 +192,12 @@ namespace MeldeVex.FDP.Driver
                         _portName = _portName.Remove(_portName.Length - 1);
                     }
  
-                    String _fn = SetupAPI.GetMFGByPartialFriendlyName(_portName);
+                    String manufacturer = SetupAPI.GetMFGByPartialFriendlyName(_portName);
                     Boolean vcpPort = false;
                     Boolean isFTDI = false;
                     // A port counts as FTDI by the registry value name or by the manufacturer
                     // reported by SetupAPI.
-                    if (serialValueName.Contains("VCP0") || _fn == "FTDI")
+                    if (serialValueName.Contains("VCP0") || manufacturer == "FTDI")
                     {
                         vcpPort = true;
                         isFTDI = true;

@@ -37,17 +37,17 @@ namespace MeldeVex.FDP.Driver.Command
             get
             {
                 // (1) decrement start time with 60 sec; (2) decrement pause with a second
-                DateTime _dt = _StartTime - new TimeSpan(0, 0, 60);
+                DateTime sentStartTime = _StartTime - new TimeSpan(0, 0, 60);
                 // A pause of zero stays zero instead of going negative.
-                int _p = (_Pause == 0) ? 0 : _Pause - 1;
+                int sentPause = (_Pause == 0) ? 0 : _Pause - 1;
                 // Any interval other than Interval is sent as CONT, any start mode other than Now
                 // or Powerup as TIME, and any stop mode other than Full or Never as TIME.
                 string stringCmd = string.Format(CommandString,
 					(_Interval == MeasurementIntervalEnum.Interval) ? "INTV" : "CONT",
 					_Duration.ToString(),
-					_p,
+					sentPause,
 					(_StartMode == StartModeEnum.Now) ? "NOW" : (_StartMode == StartModeEnum.Powerup) ? "POWERUP" : "TIME",
-					_dt.ToString("dd.MM.yy HH:mm"),
+					sentStartTime.ToString("dd.MM.yy HH:mm"),
 					(_StopMode == StopModeEnum.Full) ? "FULL" : (_StopMode == StopModeEnum.Never) ? "NEVER" : "TIME",
 					_StopTime.ToString("dd.MM.yy HH:mm"));
 
