@@ -10,7 +10,7 @@ namespace MeldeVex.FDP.Driver {
   public sealed class RequestStartMeasurement : RequestMessage {
 
     private float _SampleRate;
-    private float _Channel1Rate;
+    private float _Channel1InputRange;
     private MeasurementIntervalEnum _Interval;
     private int _Duration;
     private int _Pause;
@@ -24,7 +24,7 @@ namespace MeldeVex.FDP.Driver {
 
     public RequestStartMeasurement(
         float sampleRate,
-        float channel1Rate,
+        float channel1InputRange,
         MeasurementIntervalEnum interval,
         int duration,
         int pause,
@@ -37,7 +37,7 @@ namespace MeldeVex.FDP.Driver {
       bool continueMeasurement
       ) {
       _SampleRate = sampleRate;
-      _Channel1Rate = channel1Rate;
+      _Channel1InputRange = channel1InputRange;
       _Interval = interval;
       _Duration = duration;
       _Pause = pause;
@@ -76,7 +76,7 @@ namespace MeldeVex.FDP.Driver {
           return;
         }
         if (_Command is SetTime) {
-          _Command = new SetConfiguration(_SampleRate,_Channel1Rate);
+          _Command = new SetConfiguration(_SampleRate,_Channel1InputRange);
         }else if (_Command is SetConfiguration) {
           _Command = new SetMeasumentPlan(_Interval, _Duration, _Pause, _StartTime, _StartMode, _StopMode, _StopTime);
         } else if (_Command is SetMeasumentPlan) {

@@ -11,10 +11,10 @@ namespace MeldeVex.FDP.Driver.Command {
     public float SampleRate { get { return _SampleRate; } }
     public float Channel1InputRange { get { return _Channel1InputRange; } }
 
-    public SetConfiguration(float sampleRate, float ch1Rate)
+    public SetConfiguration(float sampleRate, float channel1InputRange)
       : base("configmeas {0} {1}") {
       _SampleRate = sampleRate;
-      _Channel1InputRange = ch1Rate;
+      _Channel1InputRange = channel1InputRange;
     }
 
     public override byte[] Command {
