@@ -457,7 +457,7 @@ namespace MeldeVex.FDP.Driver
             else if (request is RequestStatus)
             {
                 // Status replies that arrive while no logger is connected are ignored.
-                if ( (object) _ConnectedFDP != null )
+                if ( _ConnectedFDP != null )
                 {
                     _FDPState = (request as RequestStatus).FDPState;
                     _ConnectedFDP.Status = new FDPState(_FDPState).ToString();

@@ -123,7 +123,7 @@ namespace MeldeVex.FDP.Driver
 
                     // Queued requests are only taken when nothing is running, so each request runs
                     // by itself to completion.
-                    message = (Message)_WaitingRequests.Get();
+                    message = _WaitingRequests.Get();
                 }
 
                 if (message == null) // No waiting request
