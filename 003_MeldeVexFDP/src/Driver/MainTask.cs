@@ -237,7 +237,7 @@ namespace MeldeVex.FDP.Driver
             OnResponse(request);
 
             // The request taken from the queue here is not used further.
-            RequestMessage waiting = _WaitingRequests.Get() as RequestMessage;
+            _WaitingRequests.Get();
         }
 
         /// <summary>
@@ -336,8 +336,6 @@ namespace MeldeVex.FDP.Driver
             // transmitter, so the reader is ready when the reply arrives.
             if (response != null)
             {
-                int rt = response.ReadTimeout; // Only for debug
-
                 _ReaderTask.Input.Insert(response);
             }
 

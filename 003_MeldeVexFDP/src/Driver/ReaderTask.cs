@@ -16,7 +16,6 @@ namespace MeldeVex.FDP.Driver {
     private int _DatainBufferCount = -1;
     private int _DatainBufferIndex;
     int _ReadTimeout;
-    int _BytesToRead;
     MessageQueue _ResponseMBX;
     private ResponseMessage _ResponseMessage;
 
@@ -57,8 +56,7 @@ namespace MeldeVex.FDP.Driver {
                 // Reads all waiting bytes up to the buffer size, or blocks on one byte when none
                 // wait.
                 if (_DatainBufferCount <= 0) {
-                  _BytesToRead = _Port.BytesToRead;
-                  _DatainBufferCount = _BytesToRead;
+                  _DatainBufferCount = _Port.BytesToRead;
                   if (_DatainBufferCount > _DatainBuffer.Length)
                     _DatainBufferCount = _DatainBuffer.Length;
                   if (_DatainBufferCount > 0) {

@@ -24,8 +24,7 @@ namespace MeldeVex.FDP.Driver.Command
                 // "getmeasdata -b 3".
                 string cmd = string.Format(CommandString,_Index.ToString());
                 System.Text.UTF8Encoding encoder = new System.Text.UTF8Encoding();
-                byte[] b = encoder.GetBytes(cmd);
-                return b;
+                return encoder.GetBytes(cmd);
             }
         }
         public float[] Data;
@@ -66,8 +65,7 @@ namespace MeldeVex.FDP.Driver.Command
                     b[index++] = Response[i];
                     if (index == 4)
                     {
-                        float temp = BitConverter.ToSingle(b, 0);
-                        newArray.Add(temp);
+                        newArray.Add(BitConverter.ToSingle(b, 0));
                         index = 0;
                     }
                 }
