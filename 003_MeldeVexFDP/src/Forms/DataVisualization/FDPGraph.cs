@@ -71,14 +71,6 @@ namespace MeldeVex.FDP.Forms.DataVisualization
             }
         }
   
-        protected override void OnMouseClick(MouseEventArgs e)
-        {
-            base.OnMouseClick(e);
-            System.Windows.Forms.DataVisualization.Charting.Cursor curr= this.ChartAreas[0].CursorX;
-            double pos=curr.Position;
-            curr = this.ChartAreas[1].CursorX;
-            pos = curr.Position;
-        }
         /// <summary>
         /// Left click sets the left guide and right click the right guide on both areas; a click
         /// outside channel 1's plot area hides that guide.
@@ -303,12 +295,6 @@ namespace MeldeVex.FDP.Forms.DataVisualization
                         Channels = 2;
                     }
                 }
-
-                double xmin1 = this.ChartAreas[0].AxisX.Minimum;
-                double xmax1 = this.ChartAreas[0].AxisX.Maximum;
-
-                double xmin2 = this.ChartAreas[0].AxisX.Minimum;
-                double xmax2 = this.ChartAreas[0].AxisX.Maximum;
 
                 DataBind();
             }        
