@@ -337,14 +337,12 @@ namespace MeldeVex.FDP.GUI
                         listViewDevices.Items.Add(_lvItem);
                     }
                     listViewDevices.Refresh();
-                    ListViewItem firstItem;
                     if (0 < listViewDevices.Items.Count)
                     {
                         // The first logger is selected by default, which raises
                         // SelectedIndexChanged and sets _SelectedLVItem before the icons are
                         // updated.
-                        firstItem = listViewDevices.Items[0x0];
-                        firstItem.Selected = true;
+                        listViewDevices.Items[0].Selected = true;
                     }
                     UpdateLVSelection();
                 }

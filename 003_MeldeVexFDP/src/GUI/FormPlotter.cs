@@ -220,13 +220,11 @@ namespace MeldeVex.FDP.GUI
                     // ResetPlot clears both channels first.
                     foreach (float d1 in _FileSupport.Data[0])
                     {
-                        float dx = (float)d1;
-                        _Graph.GraphAreaChannel1.AddPoint(dx);
+                        _Graph.GraphAreaChannel1.AddPoint(d1);
                     }
                     foreach (float d2 in _FileSupport.Data[1])
                     {
-                        float dx = (float)d2;
-                        _Graph.GraphAreaChannel2.AddPoint(dx);
+                        _Graph.GraphAreaChannel2.AddPoint(d2);
                     }
                     _Graph.SetMaximumX();                    
                     _Graph.AreaLayout();
