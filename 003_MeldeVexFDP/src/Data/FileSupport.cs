@@ -219,7 +219,7 @@ namespace MeldeVex.FDP.Data
         unsafe private void ConvertV101(BinaryReader reader)
         {
             // converts seconds since 1/1/1970 UTC to local time
-            var dt = new DateTime((new DateTime(1970, 1, 1).ToBinary() + (_FileHeader101.StartTime * 10000000L)), DateTimeKind.Utc);
+            var dt = new DateTime((new DateTime(1970, 1, 1).ToBinary() + (_FileHeader101.StartTime * TimeSpan.TicksPerSecond)), DateTimeKind.Utc);
             Header.StartTime = dt.ToLocalTime();
 
             Header.Ch1InputRange = (_FileHeader101.Ch1InputRange25) ? 25.0f : 2.5f;
@@ -348,8 +348,8 @@ namespace MeldeVex.FDP.Data
 
             switch (_FileHeader102.DocVersion)
             {
-                // 0x65 is 101 and 0x66 is 102, matching FDP_DOC_CURRENT_VERSION.
-                case 0x65:
+                // 101 is the older layout; FDP_DOC_CURRENT_VERSION (102) is the one Write produces.
+                case 101:
                     {
                         // The stated header size must equal the struct size exactly, so the read
                         // below can never write past the fixed buffer.
@@ -393,7 +393,7 @@ namespace MeldeVex.FDP.Data
                     }
                     break;
 
-                case 0x66:
+                case FDP_DOC_CURRENT_VERSION:
                     {
                         if (_FileHeader102.HeaderSize != sizeof(FDPFileHeader102))
                         {
