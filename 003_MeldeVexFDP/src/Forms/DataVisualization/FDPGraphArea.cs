@@ -270,29 +270,29 @@ namespace MeldeVex.FDP.Forms.DataVisualization
             {
                 if (AxisX.ScaleView.IsZoomed)
                 {
-                    DataPoint _min = null;
+                    DataPoint _max = null;
                     if (!_YAutoScaleZoomedMaximum.HasValue)
                     {
                         foreach (DataPoint p in Series[0].Points)
                         {
                             if (p.XValue < AxisX.ScaleView.ViewMinimum)
-                                _min = p;
+                                _max = p;
                             else if(p.XValue >= AxisX.ScaleView.ViewMinimum && p.XValue <= AxisX.ScaleView.ViewMaximum)
                             {
-                                if (_min == null || p.YValues[0] > _min.YValues[0])
-                                    _min = p;
+                                if (_max == null || p.YValues[0] > _max.YValues[0])
+                                    _max = p;
                             }
                             else
                             {
-                                if (_min == null || p.YValues[0] > _min.YValues[0])
+                                if (_max == null || p.YValues[0] > _max.YValues[0])
                                 {
-                                    _min = p;
+                                    _max = p;
                                     break;
                                 }
                                 break;
                             }
                         }
-                        _YAutoScaleZoomedMaximum = _min == null ? (double?) null : _min.YValues[0].RoundUp(3);
+                        _YAutoScaleZoomedMaximum = _max == null ? (double?) null : _max.YValues[0].RoundUp(3);
                     }
                     return _YAutoScaleZoomedMaximum;
                 }
