@@ -324,17 +324,17 @@ namespace MeldeVex.FDP.GUI
         {
             set
             {
-                FDPProperties[] _fdpProperties = value as FDPProperties[];
-                if (null != _fdpProperties)
+                FDPProperties[] devices = value as FDPProperties[];
+                if (null != devices)
                 {
                     // Only the items go; the column headers added in the constructor stay.
                     listViewDevices.Items.Clear();
-                    ListViewItem _lvItem;
-                    foreach (FDPProperties properties in _fdpProperties)
+                    ListViewItem item;
+                    foreach (FDPProperties properties in devices)
                     {
-                        _lvItem = new ListViewItem(new String[] { properties.Type, "FW Version: " + properties.Version, properties.Port }, ImageIndex_Logger);
-                        _lvItem.Tag = properties;
-                        listViewDevices.Items.Add(_lvItem);
+                        item = new ListViewItem(new String[] { properties.Type, "FW Version: " + properties.Version, properties.Port }, ImageIndex_Logger);
+                        item.Tag = properties;
+                        listViewDevices.Items.Add(item);
                     }
                     listViewDevices.Refresh();
                     if (0 < listViewDevices.Items.Count)

@@ -204,7 +204,7 @@ namespace MeldeVex.FDP.GUI
             {
                 _FileSupport = value as FileSupport;
                 Data.Catalog featchedDataFromDevice = null;
-                FDPProperties d = null;
+                FDPProperties properties = null;
 
                 if (_FileSupport != null)
                 {
@@ -240,30 +240,30 @@ namespace MeldeVex.FDP.GUI
                         // The order inside the array does not matter. If either object is missing,
                         // nothing is plotted.
                         if (data is Catalog) featchedDataFromDevice = data as Catalog;
-                        else if (data is FDPProperties) d = data as FDPProperties;
+                        else if (data is FDPProperties) properties = data as FDPProperties;
                     }
-                    if (featchedDataFromDevice != null && d != null)
+                    if (featchedDataFromDevice != null && properties != null)
                     {
                         // So we have both catalog and properties
                         // first seperate the channel 1 and channel 2
-                        double[][] _s = new double[2][];
+                        double[][] channelData = new double[2][];
                         // Device data is interleaved as ch1, ch2, ch1, and so on. For example, 6
                         // values give 3 per channel, with indices 0, 2 and 4 going to channel 1.
-                        _s[0] = new double[featchedDataFromDevice.Data.Length / 2];
-                        _s[1] = new double[featchedDataFromDevice.Data.Length / 2];
+                        channelData[0] = new double[featchedDataFromDevice.Data.Length / 2];
+                        channelData[1] = new double[featchedDataFromDevice.Data.Length / 2];
                         for (int i = 0; i < featchedDataFromDevice.Data.Length; i++)
                         {
                             // channel 1 has even numbers
-                            if (i % 2 == 0) _s[0][i / 2] = featchedDataFromDevice.Data[i];
-                            else _s[1][i / 2] = featchedDataFromDevice.Data[i];
+                            if (i % 2 == 0) channelData[0][i / 2] = featchedDataFromDevice.Data[i];
+                            else channelData[1][i / 2] = featchedDataFromDevice.Data[i];
                         }
                         _Graph.Channels = 2;
                         _Graph.SampleRate = (float)featchedDataFromDevice.SampleRate;
                         _Graph.StartTime = featchedDataFromDevice.Time;
                         PlotStartTime = featchedDataFromDevice.Time;
-                        Channel1InputRange = d.Ch1InputRange;
-                        _Graph.GraphAreaChannel1.AddPoint(_s[0]);
-                        _Graph.GraphAreaChannel2.AddPoint(_s[1]);
+                        Channel1InputRange = properties.Ch1InputRange;
+                        _Graph.GraphAreaChannel1.AddPoint(channelData[0]);
+                        _Graph.GraphAreaChannel2.AddPoint(channelData[1]);
                         _Graph.AreaLayout();
                         // setup for saving as file                        
                         _SampleRate = (float)featchedDataFromDevice.SampleRate;
@@ -272,13 +272,13 @@ namespace MeldeVex.FDP.GUI
                         // update the FDPFile with soem special info ...
                         // Catalog.Count counts the values of both channels together.
                         _Header.Count = new uint[] { (uint)featchedDataFromDevice.Count / 2, (uint)featchedDataFromDevice.Count / 2 };
-                        _Header.Ch1InputRange = d.Ch1InputRange;
-                        _Header.FWVersion = d.FullVersion;
+                        _Header.Ch1InputRange = properties.Ch1InputRange;
+                        _Header.FWVersion = properties.FullVersion;
                         _Header.SampleRate = (float)featchedDataFromDevice.SampleRate;
                         _Header.SerialNumber = SerialNumber;
                         _Header.StartTime = featchedDataFromDevice.Time;
-                        _Header.Location = d.Name;
-                        _Header.Description = d.Description;
+                        _Header.Location = properties.Name;
+                        _Header.Description = properties.Description;
                     }
                 }
                 // otherwise handle as data from file
@@ -308,18 +308,18 @@ namespace MeldeVex.FDP.GUI
         {
             get
             {
-                float[] o;
-                int c = _Graph.GraphAreaChannel1.Series[0].Points.Count;
-                int d = _Graph.GraphAreaChannel2.Series[0].Points.Count;
-                int count = ((c == d) ? c : ((d < c) ? d : c));
-                o = new float[count * 2];
+                float[] data;
+                int count1 = _Graph.GraphAreaChannel1.Series[0].Points.Count;
+                int count2 = _Graph.GraphAreaChannel2.Series[0].Points.Count;
+                int count = ((count1 == count2) ? count1 : ((count2 < count1) ? count2 : count1));
+                data = new float[count * 2];
                 int f = 0;
                 for (int i = 0; i < count; i++)
                 {
-                    o[f++] = (float)_Graph.GraphAreaChannel1.YValues[i];
-                    o[f++] = (float)_Graph.GraphAreaChannel2.YValues[i];
+                    data[f++] = (float)_Graph.GraphAreaChannel1.YValues[i];
+                    data[f++] = (float)_Graph.GraphAreaChannel2.YValues[i];
                 }
-                return o;
+                return data;
             }
         }
 
