@@ -245,7 +245,7 @@ namespace MeldeVex.FDP.GUI
         /// </summary>
         private void listViewDevices_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (0x1 == listViewDevices.SelectedItems.Count)
+            if (1 == listViewDevices.SelectedItems.Count)
             {
                 _SelectedLVItem = listViewDevices.SelectedItems[0];
                 UpdateLVSelection();
@@ -276,7 +276,7 @@ namespace MeldeVex.FDP.GUI
         {
             get
             {
-                if (0x1 != listViewDevices.SelectedItems.Count)
+                if (1 != listViewDevices.SelectedItems.Count)
                 {
                     return null;
                 }
@@ -372,7 +372,7 @@ namespace MeldeVex.FDP.GUI
                 // 100 means finished, so the bar is reset to empty rather than left full.
                 if (100 == pct)
                 {
-                    progressBar.Value = 0x0; 
+                    progressBar.Value = 0; 
                 }
                 else
                 {
