@@ -443,7 +443,6 @@ namespace MeldeVex.FDP.Data
         public static float GetByteValue(byte[] data, int offset)
         {
             float sign = 1f;
-            float ret;
             float _multiplier;
             int _exponent;
             int i;
@@ -497,8 +496,7 @@ namespace MeldeVex.FDP.Data
             }
 
             if (_exponent == 0x80) return (_multiplier == 1.0f) ? sign * float.PositiveInfinity : float.NaN;
-            ret = sign * (float)Math.Pow(2, _exponent) * _multiplier;
-            return ret;
+            return sign * (float)Math.Pow(2, _exponent) * _multiplier;
         }
 
     }
