@@ -516,7 +516,7 @@ namespace MeldeVex.FDP.Forms.DataVisualization
     {
         public Channel2ChartArea(Graph graph) : base(graph, "Channel2")
         {
-            // The -3 likely sets a milli-unit exponent for the mV display; values arrive in SI.
+            // The exponent -3 shows the values in mV; they arrive in SI.
             AxisY.ValueDefinition = new ValueDefinition("", "CHx", "mV", "F8.3", -3, "", "");
             // With a fixed scale the axis spans -2.5 to 2.5.
             YScale = 2.5;
