@@ -89,7 +89,9 @@ fi
 trap 'kill "$socat_pid" ${fdp02_pid:-} 2>/dev/null || true; rm -rf "$dir"' EXIT
 trap 'exit 143' INT TERM
 if [ "$mode" = "test" ]; then
-    LD_PRELOAD="$native/libmodemshim.so" xvfb-run -a dotnet test "$root/FDP02.slnx" "${@:2}" &
+    # -noreset: an Xvfb that resets when a client lets go of it now and then refuses Mono's
+    # first connection, and every Windows Forms test then fails.
+    LD_PRELOAD="$native/libmodemshim.so" xvfb-run -a -s "-screen 0 1280x1024x24 -noreset" dotnet test "$root/FDP02.slnx" "${@:2}" &
 else
     LD_PRELOAD="$native/libmodemshim.so" mono "$fdp02_exe" "${@:2}" &
 fi
