@@ -80,18 +80,13 @@ namespace MeldeVex.FDP.Driver {
               if (_ResponseMessage != null)
                 _ResponseMessage.Timeout = true;
               break;
-            } catch (System.IO.IOException) {
-              // A read error ends the reply as failed; the byte was not read.
-              if (_ResponseMessage != null)
-                _ResponseMessage.Timeout = true;
-              break;
             }
             // The response decides when it is complete; until then bytes keep coming.
             if (_ResponseMessage.AddDataByte(datain, _Buffer)) {
               break;
             }
           } catch (System.Exception) {
-            // Any other error, e.g. a closed port, also ends the reply as failed.
+            // Any other error, e.g. a read error or a closed port, also ends the reply as failed.
             if (_ResponseMessage != null)
               _ResponseMessage.Timeout = true;
             break;
